@@ -1,0 +1,106 @@
+using UnityEngine;
+
+/// <summary>
+/// Sword that hits its own panel and the panels directly above and below it (±10).
+/// </summary>
+public class aquaSwordBehavior : MonoBehaviour {
+	
+	public int damage;
+	bool up = false;
+	bool down = false;
+	GameObject parent;
+	int direction;
+	int currentPanel = 27;
+	
+	private void Start () {	
+	}
+	
+	void Update () {
+		if(parent == null)
+		{
+			destroy();
+		}
+	}
+	
+	public void spawn(int loc, int dmg, int direct)
+	{
+		GetComponentInChildren<Renderer>().materials[0].mainTexture = Resources.Load<Texture2D>("Textures/aquasword");
+		changeDirection(direct);
+		damage = dmg;
+		currentPanel = loc;
+		transform.position = ControllerBehavior.panels[loc].transform.position;
+		applyDmg(loc,true);
+		// Panel numbers below 1 or from 27 up are off the board, so row 0 has no upper panel and
+		// row 2 has no lower one.
+		if(loc - 10 > 0)
+		{
+			applyDmg(loc-10, true);
+			up = true;
+		}
+		if(loc + 10 < 27)
+		{
+			applyDmg(loc+10, true);
+			// up and down remember which extra panels were marked so destroy clears only those.
+			down = true;
+		}
+	}
+	
+	/// <summary>
+	/// apply false zeroes the stored damage for this side and removes the highlight.
+	/// </summary>
+	public void applyDmg(int panels, bool apply)
+	{
+		if(apply)
+		{
+			if(direction == 0)
+			{
+				ControllerBehavior.panels[panels].GetComponent<BattlesquareBehavior>().ApplyDamageRed(damage, false, ControllerBehavior.Element.Aqua, this.gameObject);
+			}
+			else
+			{
+				ControllerBehavior.panels[panels].GetComponent<BattlesquareBehavior>().ApplyDamageBlue(damage, true, ControllerBehavior.Element.Aqua, this.gameObject);
+			}
+			ControllerBehavior.panels[panels].GetComponent<BattlesquareBehavior>().ChangeYellow(true, this.gameObject);
+		}
+		else
+		{
+			if(direction == 0)
+			{
+				ControllerBehavior.panels[panels].GetComponent<BattlesquareBehavior>().damageValueRed = 0;
+			}
+			else
+			{
+				ControllerBehavior.panels[panels].GetComponent<BattlesquareBehavior>().damageValueBlue = 0;
+			}
+			ControllerBehavior.panels[panels].GetComponent<BattlesquareBehavior>().ChangeYellow(false, this.gameObject);
+		}
+	}
+	
+	void changeDirection(int d)
+	{
+		direction = d;
+		if(direction != 0)
+		{
+			this.transform.localScale = new Vector3(1, -1, 1);
+		}
+	}
+	
+	public void destroy()
+	{
+		applyDmg(currentPanel, false);
+		if(up)
+		{
+			applyDmg(currentPanel-10, false);
+		}
+		if(down)
+		{
+			applyDmg(currentPanel+10, false);
+		}
+		Destroy(this.gameObject);
+	}
+	
+	public void setParent(GameObject g)
+	{
+		parent = g;
+	}
+}
