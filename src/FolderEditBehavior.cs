@@ -255,7 +255,7 @@ public class FolderEditBehavior : MonoBehaviour {
 			// Tile x = 175*(a − scroll) + 7, so tiles scrolled off to the left get negative x. The
 			// chip code is drawn 130 px into its tile.
 			GUI.DrawTexture(new Rect((168*(a - selectionIndexFolder) + 7*(a - selectionIndexFolder)) + 7, 0, 168, 144), f);
-			ControllerBehavior.drawText(ControllerBehavior.Font.General, 5,  folderCodes[a].ToString(), new Vector2(((168*(a - selectionIndexFolder) + 7*(a - selectionIndexFolder)) + 7)+130, 104));
+			ControllerBehavior.drawText(ControllerBehavior.General, 5,  folderCodes[a].ToString(), new Vector2(((168*(a - selectionIndexFolder) + 7*(a - selectionIndexFolder)) + 7)+130, 104));
 			// The highlighted pack-chosen chip is shown on the folder strip while the cursor is on
 			// that strip, which is the mode-0 case after the pack pick. This test uses mode 2.
 			if(swapChip && selectionMode == 2 && a == selectedIndex){
@@ -269,18 +269,18 @@ public class FolderEditBehavior : MonoBehaviour {
 		// The folder name is cyan while its row has focus. While the folder list is open, the full
 		// list is drawn instead, one entry every 46 px.
 		if(selectionMode == 1 && !changeFolder){
-			ControllerBehavior.drawText(ControllerBehavior.Font.General, 4, "Folder " + (currentFolderIndex + 1), location, Color.cyan);
+			ControllerBehavior.drawText(ControllerBehavior.General, 4, "Folder " + (currentFolderIndex + 1), location, Color.cyan);
 		}else if(selectionMode == 0 || selectionMode == 2){
 			if(!changeFolder)
-				ControllerBehavior.drawText(ControllerBehavior.Font.General, 4, "Folder " + (currentFolderIndex + 1), location);
+				ControllerBehavior.drawText(ControllerBehavior.General, 4, "Folder " + (currentFolderIndex + 1), location);
 		}
 		if(selectionMode == 1 && changeFolder){
 			a = 0;
 			foreach(Folders f in folders){
 				if(a == folderSelectIndex)
-					ControllerBehavior.drawText(ControllerBehavior.Font.General, 4, "Folder " + (a + 1), new Vector2(location.x, (location.y + 46*a)), Color.cyan);
+					ControllerBehavior.drawText(ControllerBehavior.General, 4, "Folder " + (a + 1), new Vector2(location.x, (location.y + 46*a)), Color.cyan);
 				else
-					ControllerBehavior.drawText(ControllerBehavior.Font.General, 4, "Folder " + (a + 1), new Vector2(location.x, (location.y + 46*a)));
+					ControllerBehavior.drawText(ControllerBehavior.General, 4, "Folder " + (a + 1), new Vector2(location.x, (location.y + 46*a)));
 				a++;
 			}
 		}
@@ -288,10 +288,10 @@ public class FolderEditBehavior : MonoBehaviour {
 	
 	private void drawPack(){
 		int a = 0;
-		ControllerBehavior.drawText(ControllerBehavior.Font.General, 4, "Pack", new Vector2(10, Screen.height - 144 - 45));
+		ControllerBehavior.drawText(ControllerBehavior.General, 4, "Pack", new Vector2(10, Screen.height - 144 - 45));
 		foreach(Texture f in packImages){
 			GUI.DrawTexture(new Rect((168*(a - selectionIndexPack) + 7*(a - selectionIndexPack)) + 7, Screen.height - 144, 168, 144), f);
-			ControllerBehavior.drawText(ControllerBehavior.Font.General, 5,  packCodes[a].ToString(), new Vector2(((168*(a - selectionIndexPack) + 7*(a - selectionIndexPack)) + 7)+130, Screen.height - 40));
+			ControllerBehavior.drawText(ControllerBehavior.General, 5,  packCodes[a].ToString(), new Vector2(((168*(a - selectionIndexPack) + 7*(a - selectionIndexPack)) + 7)+130, Screen.height - 40));
 			if(swapChip && selectionMode == 0 && a == selectedIndex){
 				GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, alpha);
 				GUI.DrawTexture(new Rect((168*(a - selectionIndexPack) + 7*(a - selectionIndexPack)) + 7, Screen.height - 144, 168, 144), select);
@@ -305,7 +305,7 @@ public class FolderEditBehavior : MonoBehaviour {
 		int heightoffset = 20;
 		GUI.DrawTexture(new Rect(Screen.width/4 - 252, 180 + heightoffset, 252, 220), currentImage);
 		int a = 0;
-		ControllerBehavior.drawText(ControllerBehavior.Font.General, 6, dmg.ToString(), new Vector2(Screen.width/4 - 252, 425 + heightoffset));
+		ControllerBehavior.drawText(ControllerBehavior.General, 6, dmg.ToString(), new Vector2(Screen.width/4 - 252, 425 + heightoffset));
 		// Stays a blank texture when the element has no case here.
 		Texture type = new Texture();
 		switch(elem){
@@ -324,7 +324,7 @@ public class FolderEditBehavior : MonoBehaviour {
 		case ControllerBehavior.Element.Sword: type = Sword; break;
 		}
 		Draw(Screen.width/4 - 70, 410 + heightoffset, type, 4);
-		ControllerBehavior.drawText(ControllerBehavior.Font.General, 4,  info[0] + " - ", new Vector2(Screen.width/4 + 50, 184 + heightoffset));
+		ControllerBehavior.drawText(ControllerBehavior.General, 4,  info[0] + " - ", new Vector2(Screen.width/4 + 50, 184 + heightoffset));
 		if(info[4] == "Standard"){
 			GUI.color = new Color(0.7f, 0.7f, 0.7f);
 		}else if(info[4] == "Mega"){
@@ -334,11 +334,11 @@ public class FolderEditBehavior : MonoBehaviour {
 		}
 		// Each character is taken as 28 px wide at size 4, so the type word begins after the name
 		// plus " - ".
-		ControllerBehavior.drawText(ControllerBehavior.Font.General, 4, info[4], new Vector2(Screen.width/4 + 50 + 28*(info[0].Length + 3), 184 + heightoffset));
+		ControllerBehavior.drawText(ControllerBehavior.General, 4, info[4], new Vector2(Screen.width/4 + 50 + 28*(info[0].Length + 3), 184 + heightoffset));
 		GUI.color = Color.white;
-		ControllerBehavior.drawText(ControllerBehavior.Font.General, 4, " Chip", new Vector2(Screen.width/4 + 50 + 28*(info[0].Length + 3 + info[4].Length), 184 + heightoffset));
+		ControllerBehavior.drawText(ControllerBehavior.General, 4, " Chip", new Vector2(Screen.width/4 + 50 + 28*(info[0].Length + 3 + info[4].Length), 184 + heightoffset));
 		foreach(string a1 in splitDescription(description)){
-			ControllerBehavior.drawText(ControllerBehavior.Font.General, 4, a1, new Vector2(Screen.width/4 + 50, 230 + a*46 + heightoffset));
+			ControllerBehavior.drawText(ControllerBehavior.General, 4, a1, new Vector2(Screen.width/4 + 50, 230 + a*46 + heightoffset));
 			a++;
 		}
 	}

@@ -52,7 +52,7 @@ public class MenuBehavior : MonoBehaviour {
 		menuSet = 0;
 		int a = 0;
 		
-		DrawText(ControllerBehavior.Font.General, 7, "Menu", new Vector2(15,15));
+		DrawText(ControllerBehavior.General, 7, "Menu", new Vector2(15,15));
 		Draw(Screen.width - exit.width, Screen.height - exit.height, exit, 1);
 		
 		foreach(Texture x in buttons[menuSet]){
@@ -65,9 +65,9 @@ public class MenuBehavior : MonoBehaviour {
 	}
 	
 	private void drawNet(){
-		DrawText(ControllerBehavior.Font.General, 6, "Network", new Vector2(15,15));
+		DrawText(ControllerBehavior.General, 6, "Network", new Vector2(15,15));
 		Draw(selection.width/2, Screen.height/2 - (buttonSpace*2) + buttonSpace*2*1, selection, 1);
-		DrawText(ControllerBehavior.Font.General, 6, stages[selectedStage], new Vector2(selection.width - (42 * stages[selectedStage].Length/2), 15 + (Screen.height/2 - (buttonSpace*2) + buttonSpace*2*1)));
+		DrawText(ControllerBehavior.General, 6, stages[selectedStage], new Vector2(selection.width - (42 * stages[selectedStage].Length/2), 15 + (Screen.height/2 - (buttonSpace*2) + buttonSpace*2*1)));
 		Draw((selection.width/2) - arrowLeft.width/2 - arrowLeft.width, Screen.height/2 - (buttonSpace*2) + buttonSpace*2*1, arrowLeft, 1);
 		Draw((selection.width/2) + selection.width + arrowLeft.width/2, Screen.height/2 - (buttonSpace*2) + buttonSpace*2*1, arrowRight, 1);
 		Draw(Screen.width - exit.width, Screen.height - exit.height, exit, 1);
@@ -76,7 +76,7 @@ public class MenuBehavior : MonoBehaviour {
 	}
 	
 	private void drawFolder(){
-		DrawText(ControllerBehavior.Font.General, 6, "Folder", new Vector2(15,15));
+		DrawText(ControllerBehavior.General, 6, "Folder", new Vector2(15,15));
 		menuSet = 1;
 		int a = 0;
 		Draw(Screen.width - exit.width, Screen.height - exit.height, exit, 1);

@@ -1,13 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// Marker interface with no members, used to store a fighter on PlayerBehavior.
-/// </summary>
-public interface NaviBehavior {
-	
-}
-
-
 public static class NaviHelperMethods {
 	
 	/// <summary>

@@ -4,6 +4,8 @@
 /// </summary>
 public class Stage {
 
+	public const int START = 0, NORMAL = 1, CUSTOM = 2, STORY = 3, KEY = 4, FINAL = 5;
+
 	private string name;
 	private int x;
 	private int y;

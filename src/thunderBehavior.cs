@@ -104,7 +104,7 @@ public class thunderBehavior : MonoBehaviour {
 	/// than the one that spawned this. Returns null when neither applies.
 	/// </summary>
 	private GameObject findNearestEnemy() {
-		if (ControllerBehavior.enemies.Length != 0) {
+		if (ControllerBehavior.enemies.Count != 0) {
 				return ControllerBehavior.enemies [0];
 		} else {
 			if(ControllerBehavior.multi) {
