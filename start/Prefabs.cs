@@ -13,10 +13,10 @@ public static partial class Program
 
 	static void registerPrefabs()
 	{
-		prefab("Navis/megamanSP", navi, typeof(PlayerBehavior), typeof(MegaBehavior), typeof(OnscreenBehavior));
-		prefab("Navis/ProtoMan", navi, typeof(PlayerBehavior), typeof(MegaBehavior), typeof(OnscreenBehavior));
+		prefab("Navis/megamanSP", navi, typeof(PlayerBehavior), typeof(MegaBehavior));
+		prefab("Navis/ProtoMan", navi, typeof(PlayerBehavior), typeof(MegaBehavior));
 
-		foreach((string name, Type ai, string clipList) in new (string, Type, string)[] {
+		foreach((string name, System.Type ai, string clipList) in new (string, System.Type, string)[] {
 			("Swordy", typeof(SwordyBehavior), "ArmatureAction:1,Attack:.8"),
 			("Swordy2", typeof(Swordy2Behavior), "ArmatureAction:1,Attack:.8"),
 			("Swordy3", typeof(Swordy3Behavior), "ArmatureAction:1,Attack:.8"),
@@ -27,10 +27,17 @@ public static partial class Program
 			("Canodumb2", typeof(Canodumb2Behavior), "Idle:1,Attack:.8"),
 			("Canodumb3", typeof(Canodumb3Behavior), "Idle:1,Attack:.8")})
 		{
-			prefab("Viruses/" + name, go => { clips(go, clipList); part("Body", go); }, typeof(EnemyBehavior), ai);
+			prefab("Viruses/" + name, go =>
+			{
+				EnemyBehavior e = go.GetComponent<EnemyBehavior>();
+				e.virusName = name;
+				e.HP = name == "Stonecube" ? 200 : 0;
+				clips(go, clipList);
+				part("Body", go);
+			}, typeof(EnemyBehavior), ai);
 		}
 
-		foreach((string name, Type chip) in new (string, Type)[] {
+		foreach((string name, System.Type chip) in new (string, System.Type)[] {
 			("ChipRecov10", typeof(ChipRecov10Behavior)), ("ChipWidesword", typeof(ChipWideswordBehavior)),
 			("ChipLongsword", typeof(ChipLongswordBehavior)), ("ChipSword", typeof(ChipSwordBehavior)),
 			("ChipVulcan1", typeof(ChipVulcan1)), ("ChipAreaGrab", typeof(ChipAreaStealBehavior)),
@@ -81,7 +88,7 @@ public static partial class Program
 		prefab("Effects/blastCylinder", mesh, typeof(BlastBehavior));
 		prefab("Effects/HealEffect", own, typeof(HealEffectBehavior));
 		prefab("Effects/HitEffect", own, typeof(HitEffectBehavior));
-		prefab("Effects/VirusDeath", go => { part("Flash", go); part("Smoke", go); }, typeof(VirusDeathBehavior));
+		prefab("Effects/VirusDeath", mesh, typeof(VirusDeathBehavior));
 
 		prefab("Other/LevelData", go => {}, typeof(PersistentLevelData));
 		prefab("Other/Roll", go =>
@@ -106,6 +113,7 @@ public static partial class Program
 	static void navi(GameObject go)
 	{
 		go.layer = 8;
+		go.GetComponent<PlayerBehavior>().naviName = "Mega";
 		clips(go, "Idle:1,Shoot:.3,ChipShoot:.6,Slash:.5,Throwing:.6,Pick:.6");
 		part("Body", go);
 		GameObject arm = make("forearm_r", go);
@@ -115,7 +123,7 @@ public static partial class Program
 		make("Bone_014", arm);
 	}
 
-	static void prefab(string path, Action<GameObject> fill, params Type[] parts)
+	static void prefab(string path, Action<GameObject> fill, params System.Type[] parts)
 	{
 		string name = path.Substring(path.LastIndexOf('/') + 1);
 		Host.RegisterPrefab("Prefabs/" + path, () =>
@@ -129,7 +137,7 @@ public static partial class Program
 	/// <summary>
 	/// An object with the components, under parent and on its layer.
 	/// </summary>
-	static GameObject make(string name, GameObject parent, params Type[] parts)
+	static GameObject make(string name, GameObject parent, params System.Type[] parts)
 	{
 		GameObject go = new GameObject(name);
 		if(parent != null)
@@ -137,7 +145,7 @@ public static partial class Program
 			go.transform.parent = parent.transform;
 			go.layer = parent.layer;
 		}
-		foreach(Type t in parts)
+		foreach(System.Type t in parts)
 		{
 			go.AddComponent(t);
 		}
@@ -147,7 +155,7 @@ public static partial class Program
 	/// <summary>
 	/// An object that is seen: a mesh and a renderer with one material.
 	/// </summary>
-	static GameObject part(string name, GameObject parent, params Type[] parts)
+	static GameObject part(string name, GameObject parent, params System.Type[] parts)
 	{
 		GameObject go = make(name, parent, parts);
 		look(go, 1);
@@ -181,10 +189,6 @@ public static partial class Program
 			string[] w = c.Split(':');
 			AnimationClip clip = new AnimationClip { length = float.Parse(w[1], CultureInfo.InvariantCulture) };
 			a.AddClip(clip, w[0]);
-			if(a.clip == null)
-			{
-				a.clip = clip;
-			}
 		}
 	}
 
