@@ -31,7 +31,11 @@ public static partial class Program
 			{
 				EnemyBehavior e = go.GetComponent<EnemyBehavior>();
 				e.virusName = name;
-				e.HP = name == "Stonecube" ? 200 : 0;
+				if(ai == typeof(StonecubeBehavior))
+				{
+					e.HP = 200;
+					e.isHPdrawn = false;
+				}
 				clips(go, clipList);
 				part("Body", go);
 			}, typeof(EnemyBehavior), ai);
