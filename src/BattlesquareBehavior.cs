@@ -52,9 +52,9 @@ public class BattlesquareBehavior : MonoBehaviour {
 		crackedPanel = Resources.Load<Texture2D>("Textures/PanelOverlays/panel overlay cracked");
 		brokenPanel = Resources.Load<Texture2D>("Textures/PanelOverlays/panel overlay broken");
 		grassPanel = Resources.Load<Texture2D>("Textures/PanelOverlays/panel overlay grass");
-		lavaPanel = Resources.Load<Texture2D>("Textures/PanelOverlays/panel overlay ice");
-		poisonPanel = Resources.Load<Texture2D>("Textures/PanelOverlays/panel overlay lava");
-		icePanel = Resources.Load<Texture2D>("Textures/PanelOverlays/panel overlay poison");
+		lavaPanel = Resources.Load<Texture2D>("Textures/PanelOverlays/panel overlay lava");
+		poisonPanel = Resources.Load<Texture2D>("Textures/PanelOverlays/panel overlay poison");
+		icePanel = Resources.Load<Texture2D>("Textures/PanelOverlays/panel overlay ice");
 	}
 
 	// Use this for initialization
