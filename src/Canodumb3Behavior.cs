@@ -42,8 +42,9 @@ public class Canodumb3Behavior : MonoBehaviour
 			yield return null;
 		}
 		reticle.GetComponent<ReticleBehaviour>().applyDmg(true);
-		yield return new WaitForSeconds(animation ["Attack"].length * 0.5f);
+		yield return new WaitForSeconds(0.1f);
 		reticle.GetComponent<ReticleBehaviour>().destroy();
+		yield return new WaitForSeconds(animation ["Attack"].length * 0.5f);
 		attacking = false;
 	}
 }
