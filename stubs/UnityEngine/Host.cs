@@ -359,10 +359,9 @@ namespace UnityEngine
 			return found;
 		}
 
-		public static void Frame()
+		// Behaviours made during a frame get their Start before that frame's LateUpdate and level load.
+		static List<MonoBehaviour> startPending()
 		{
-			Time.frameCount++;
-			clock += Time.deltaTime;
 			List<MonoBehaviour> behaviours = all<MonoBehaviour>();
 			foreach(MonoBehaviour b in behaviours)
 			{
@@ -372,6 +371,14 @@ namespace UnityEngine
 					call(b, "Start");
 				}
 			}
+			return behaviours;
+		}
+
+		public static void Frame()
+		{
+			Time.frameCount++;
+			clock += Time.deltaTime;
+			List<MonoBehaviour> behaviours = startPending();
 			foreach(MonoBehaviour b in behaviours)
 			{
 				if(b.started && b.enabled) call(b, "Update");
@@ -380,6 +387,7 @@ namespace UnityEngine
 			runCoroutines(false, now);
 			foreach(Animation a in all<Animation>()) a.advance(Time.deltaTime);
 			foreach(AudioSource s in all<AudioSource>()) s.advance(1f / 60f);
+			startPending();
 			foreach(MonoBehaviour b in behaviours)
 			{
 				if(b.started && b.enabled) call(b, "LateUpdate");
@@ -394,6 +402,7 @@ namespace UnityEngine
 				}
 			}
 			runCoroutines(true, new List<Coroutine>(coroutines));
+			startPending();
 			foreach(KeyValuePair<Object, double> d in toDestroy.ToArray())
 			{
 				if(d.Value <= clock + 1e-6)
