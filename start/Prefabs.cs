@@ -85,7 +85,7 @@ public static partial class Program
 		prefab("Attacks/Arrow", mesh, typeof(ArrowBehavior));
 		prefab("Attacks/elecring", mesh, typeof(elecringBehavior));
 		prefab("Attacks/protoshield", go => look(go, 2), typeof(protoshieldBehavior));
-		prefab("Attacks/Reticle", mesh, typeof(ReticleBehaviour));
+		prefab("Attacks/reticle", mesh, typeof(ReticleBehaviour));
 
 		prefab("Effects/explosion", go => { part("Flash", go); part("Smoke", go); }, typeof(ExplosionBehavior));
 		prefab("Effects/warping", go => { part("WarpIn", go); part("WarpOut", go); }, typeof(WarpBehavior));

@@ -226,9 +226,9 @@ namespace UnityEngine
 
 		public static GameObject Find(string name)
 		{
-			foreach(GameObject g in Host.objects)
+			for(int i = Host.objects.Count - 1; i >= 0; i--)
 			{
-				if(!g.destroyed && g.name == name) return g;
+				if(!Host.objects[i].destroyed && Host.objects[i].name == name) return Host.objects[i];
 			}
 			return null;
 		}

@@ -1,0 +1,57 @@
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Builds scenes the way the start does and runs frames, after putting the game's static state
+// back to how a fresh program starts.
+static class Game
+{
+	static bool registered;
+
+	public static void load(string scene)
+	{
+		Directory.SetCurrentDirectory(AppContext.BaseDirectory);
+		if(!registered)
+		{
+			Program.register();
+			registered = true;
+		}
+		Host.Reset();
+		foreach(Type t in typeof(ControllerBehavior).Assembly.GetTypes())
+		{
+			if(t == typeof(InputHandler) || t.ContainsGenericParameters) continue;
+			foreach(FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+			{
+				if(!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+			}
+			t.TypeInitializer?.Invoke(null, null);
+		}
+		foreach(string save in new[] { "eguze.sav", "Folder.bin", "1", "2", "3", "pack" }) File.Delete(save);
+		Host.LoadScene(scene);
+	}
+
+	public static void frames(int n)
+	{
+		for(int i = 0; i < n; i++) Host.Frame();
+	}
+
+	public static void tap(KeyCode key)
+	{
+		Host.SetKey(key, true);
+		Host.Frame();
+		Host.SetKey(key, false);
+		Host.Frame();
+	}
+
+	public static void hold(KeyCode key, int n)
+	{
+		Host.SetKey(key, true);
+		frames(n);
+		Host.SetKey(key, false);
+		Host.Frame();
+	}
+}
