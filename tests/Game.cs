@@ -1,6 +1,9 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
@@ -11,6 +14,14 @@ using Xunit;
 static class Game
 {
 	static bool registered;
+	static Dictionary<FieldInfo, object> initial;
+
+	static object copy(object value)
+	{
+		if(value is Array) return ((Array)value).Clone();
+		if(value is IList && value.GetType().IsGenericType) return Activator.CreateInstance(value.GetType(), value);
+		return value;
+	}
 
 	public static void load(string scene)
 	{
@@ -21,15 +32,20 @@ static class Game
 			registered = true;
 		}
 		Host.Reset();
-		foreach(Type t in typeof(ControllerBehavior).Assembly.GetTypes())
+		if(initial == null)
 		{
-			if(t == typeof(InputHandler) || t.ContainsGenericParameters) continue;
-			foreach(FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+			initial = new Dictionary<FieldInfo, object>();
+			foreach(System.Type t in typeof(ControllerBehavior).Assembly.GetTypes())
 			{
-				if(!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+				if(t == typeof(InputHandler) || t.ContainsGenericParameters) continue;
+				RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+				foreach(FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+				{
+					if(!f.IsLiteral && !f.IsInitOnly) initial[f] = copy(f.GetValue(null));
+				}
 			}
-			t.TypeInitializer?.Invoke(null, null);
 		}
+		foreach(KeyValuePair<FieldInfo, object> f in initial) f.Key.SetValue(null, copy(f.Value));
 		foreach(string save in new[] { "eguze.sav", "Folder.bin", "1", "2", "3", "pack" }) File.Delete(save);
 		Host.LoadScene(scene);
 	}

@@ -123,7 +123,7 @@ namespace UnityEngine
 			if(File.Exists(png))
 			{
 				byte[] header = new byte[24];
-				using(FileStream s = File.OpenRead(png)) s.Read(header, 0, 24);
+				using(FileStream s = File.OpenRead(png)) s.ReadExactly(header, 0, 24);
 				return new Texture2D(bigEndian(header, 16), bigEndian(header, 20)) { name = Path.GetFileName(path) };
 			}
 			if(File.Exists(file(path, ".mat"))) return new Material((Shader)null) { name = Path.GetFileName(path) };
