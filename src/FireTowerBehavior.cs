@@ -121,7 +121,7 @@ public class FireTowerBehavior : MonoBehaviour {
 			yield return new WaitForEndOfFrame();
 		}
 		GameObject tower = this.InstantiateLayered(Resources.Load<GameObject>("Prefabs/Attacks/FireTower"));
-		tower.GetComponent<FireTowerBehavior>().setup((loc) + movementChange, hurt, true);
+		tower.GetComponent<FireTowerBehavior>().setup((loc) + movementChange, hurt, enemy);
 	}
 	
 	int getNearestEnemy()
