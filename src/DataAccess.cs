@@ -54,9 +54,9 @@ public static class DataAccess
 		                        0,
 		                        string.Empty,
 		                        new bool[60]);
-		// There are four folder slots, but only 0 to 2 are filled, so slot 3 stays null. The pack
-		// starts holding the same 30 chips as the default folder.
-		defData.folder = new Folders[4];
+		// Three folder slots, the first holding the default folder. The pack starts holding the
+		// same 30 chips as the default folder.
+		defData.folder = new Folders[3];
 		defData.folder[0] = FolderSaveLoad.defaultFolder();
 		defData.folder[1] = new Folders();
 		defData.folder[2] = new Folders();

@@ -168,11 +168,9 @@ public class FolderEditBehavior : MonoBehaviour {
 			if(changeFolder){
 				changeFolder = false;
 				folderSelectIndex = 0;
-			}
-			if(swapChip){
+			}else if(swapChip){
 				swapChip = false;
-			}
-			if(!swapChip && !changeFolder){
+			}else{
 				if(!StateManager.levelSelect){
 					Application.LoadLevel("MenuScene");
 				}else{

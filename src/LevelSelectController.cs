@@ -20,8 +20,7 @@ public class LevelSelectController : MonoBehaviour {
     private GameObject pillarLine;
     public static Font General;
     /// <summary>
-    /// Static, so it outlives scene loads; Awake only fills it when StateManager.selectedLevel is
-    /// 0, so stages added there are added again on any later load that still sees 0.
+    /// Static, so it outlives scene loads; Awake refills it when StateManager.selectedLevel is 0.
     /// </summary>
     public static List<Stage> levels = new List<Stage>();
     private int currentX, currentY;
@@ -240,6 +239,7 @@ public class LevelSelectController : MonoBehaviour {
         mainCamera = Camera.main;
         if (StateManager.selectedLevel == 0)
         {
+            levels.Clear();
             levels.Add(new Stage("s", 0, 0, true, 0, "ACDC Area"));
             levels.Add(new Stage("1a", 1, 0, false, 1, "ACDC Area"));
             levels.Add(new Stage("1b", 2, 0, false, 1, "ACDC Area"));
