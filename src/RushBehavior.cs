@@ -48,10 +48,9 @@ public class RushBehavior : MonoBehaviour {
 				print(g);
 				if(ControllerBehavior.isEnemyOnPanel(g).layer==9 && ControllerBehavior.isEnemyOnPanel(g) != parent ){
 				}
-				// lastPanel stores the mirrored value. The comparison above uses the raw value, so
-				// alternation depends on how the mirror maps indices.
-				lastPanel = BattlesquareBehavior.calculateMirroredPanel(g);
-				return BattlesquareBehavior.calculateMirroredPanel(g);
+				// Mirrored only in a two-player battle; a virus's panel is already the real one.
+				lastPanel = ControllerBehavior.multi ? BattlesquareBehavior.calculateMirroredPanel(g) : g;
+				return lastPanel;
 			}
 		}
 		return ControllerBehavior.possibleTargets(gameObject)[0];
