@@ -191,7 +191,7 @@ public class ControllerBehavior : MonoBehaviour
 		{
 			// The array is replaced with a two-slot one, and player[0] is copied into it first.
 			// Player 2 is put on layer 9, which mirrored panel lookups use.
-			player = new GameObject[2];
+			player = new GameObject[] {player[0], null};
 			player[1] = Instantiate(Resources.Load<GameObject>("Prefabs/Navis/ProtoMan")) as GameObject;
 			player[1].GetComponent<PlayerBehavior>().playerNo=1;
 			player[1].transform.gameObject.layer=9;

@@ -321,7 +321,8 @@ public class GUIBehavior : MonoBehaviour
 			if(battleEnd == true)
 			{		
 				Draw(Screen.width/2 - centerMessage.width/2, Screen.height/2 - centerMessage.height/2, centerMessage, 1);
-				resultsInfo();
+				if(ControllerBehavior.enemies.Count == 0)
+					resultsInfo();
 				ControllerBehavior.drawText(ControllerBehavior.General, 2, "Press CONFIRM to continue", new Vector2(Screen.width/2 - centerMessage.width/2 + 34, 
 					Screen.height/2 + centerMessage.height/2 - 57));
 			}
