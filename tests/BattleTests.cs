@@ -163,4 +163,178 @@ public class BattleTests
 			Assert.Equal(old == "59:00:000" ? results[0] : old, record.time);
 		}
 	}
+
+	static readonly BindingFlags hidden = BindingFlags.Instance | BindingFlags.NonPublic;
+
+	// Puts these chips ("Name:Code") into player 1's hand, the rest of the hand empty.
+	static void hand(params string[] chips)
+	{
+		GameObject[] slots = ((GameObject[][])typeof(GUIBehavior).GetField("chips", hidden).GetValue(gui()))[0];
+		for(int i = 0; i < slots.Length; i++)
+		{
+			slots[i] = null;
+			if(i >= chips.Length) continue;
+			string[] c = chips[i].Split(':');
+			slots[i] = (GameObject)Object.Instantiate(Resources.Load<GameObject>("Prefabs/Chips/Chip" + c[0]));
+			slots[i].GetComponent<ChipBehavior>().setCode(c[1][0]);
+		}
+	}
+
+	static List<GameObject> queued()
+	{
+		return (List<GameObject>)typeof(GUIBehavior).GetField("chipsToSend", hidden).GetValue(gui());
+	}
+
+	// Accept on each hand slot in turn, moving right along the top row.
+	static void pick(int count)
+	{
+		gui().cursorPos = 0;
+		for(int i = 0; i < count; i++)
+		{
+			Game.tap(KeyCode.Z);
+			Game.tap(KeyCode.RightArrow);
+		}
+	}
+
+	static string[] names(IEnumerable<GameObject> chips)
+	{
+		return chips.Select(c => c.GetComponent<ChipBehavior>().getName()).ToArray();
+	}
+
+	[Fact]
+	public void customScreenQueuesByNameCodeOrStarAndDeclineReturnsTheLast()
+	{
+		battle("debug");
+		hand("Sword:S", "Sword:L", "Cannon:L", "Recov10:*", "Vulcan1:A");
+		pick(5);
+		Assert.Equal(new[] { "Sword", "Sword", "Recov10" }, names(queued()));
+		gui().cursorPos = 0;
+		Game.tap(KeyCode.X);
+		Assert.Equal(new[] { "Sword", "Sword" }, names(queued()));
+		queued().Clear();
+		hand("Cannon:A", "Vulcan1:A", "Sword:A", "Roll:B");
+		pick(4);
+		Assert.Equal(new[] { "Cannon", "Vulcan1", "Sword" }, names(queued()));
+		queued().Clear();
+		hand("Roll:*", "Roll:*", "Roll:*", "Roll:*", "Roll:*", "Roll:*");
+		pick(5);
+		gui().cursorPos = 5;
+		Game.tap(KeyCode.Z);
+		Assert.Equal(5, queued().Count);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void programAdvancesReplaceTheirThreeChipsAndTheGaugeReopensTheScreen()
+	{
+		battle("debug");
+		hand("Sword:L", "Widesword:L", "Longsword:L");
+		pick(3);
+		gui().cursorPos = 10;
+		Game.tap(KeyCode.Z);
+		Assert.Equal("ChipLifesword(Clone)", player().chips.Single().name);
+		Game.frames(100);
+		Game.tap(KeyCode.A);
+		Assert.False(ControllerBehavior.isMenu);
+		Game.frames(525);
+		Game.tap(KeyCode.S);
+		Game.frames(20);
+		Assert.True(ControllerBehavior.isMenu);
+		hand("Cannon:A", "Cannon:B", "Cannon:*");
+		pick(3);
+		gui().cursorPos = 10;
+		Game.tap(KeyCode.Z);
+		Assert.Equal("ChipGigaCannon1(Clone)", player().chips.Single().name);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void addDropsTheQueueAndGrowsTheHandUpToTen()
+	{
+		battle("debug");
+		int[] max = (int[])typeof(GUIBehavior).GetField("maxChips", hidden).GetValue(gui());
+		max[0] = 8;
+		hand("Sword:L", "Sword:L", "Sword:L");
+		pick(3);
+		gui().cursorPos = 11;
+		Game.tap(KeyCode.Z);
+		Assert.Equal(10, max[0]);
+		Assert.Empty(queued());
+		Assert.Empty(player().chips);
+		Assert.False(ControllerBehavior.isMenu);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void rankFollowsTimeHitsMovesAndCounters()
+	{
+		battle("debug");
+		ControllerBehavior c = GameObject.Find("Controller").GetComponent<ControllerBehavior>();
+		PlayerBehavior p = player();
+		System.Func<float, string> rank = t =>
+		{
+			typeof(ControllerBehavior).GetField("points", hidden).SetValue(c, 1);
+			typeof(ControllerBehavior).GetField("timer", hidden).SetValue(c, t);
+			return (string)typeof(ControllerBehavior).GetMethod("calculatePoints", hidden).Invoke(c, null);
+		};
+		Assert.Equal("S", rank(5));
+		typeof(PlayerBehavior).GetField("hitCount", hidden).SetValue(p, 2);
+		Assert.Equal("9", rank(10));
+		typeof(PlayerBehavior).GetField("moveCount", hidden).SetValue(p, 3);
+		Assert.Equal("5", rank(30));
+		typeof(PlayerBehavior).GetField("hitCount", hidden).SetValue(p, 5);
+		Assert.Equal("2", rank(40));
+		p.setSync(true);
+		p.setSync(true);
+		p.setSync(true);
+		p.setSync(true);
+		Assert.Equal("5", rank(40));
+	}
+
+	[Fact]
+	public void timeIsWrittenAsMinutesSecondsMillisecondsAndReadBack()
+	{
+		battle("debug");
+		ControllerBehavior c = GameObject.Find("Controller").GetComponent<ControllerBehavior>();
+		typeof(ControllerBehavior).GetField("timer", hidden).SetValue(c, 75.5f);
+		string time = (string)typeof(ControllerBehavior).GetMethod("time", hidden).Invoke(c, null);
+		Assert.Equal("01:15:500", time);
+		Assert.Equal(75500, typeof(ControllerBehavior).GetMethod("parseTime", hidden).Invoke(c, new object[] { time }));
+	}
+
+	[Fact]
+	public void weaknessDoublesOnlyTheBeatingElement()
+	{
+		Assert.Equal(2, ControllerBehavior.calculateWeakness(ControllerBehavior.Element.Fire, ControllerBehavior.Element.Aqua));
+		Assert.Equal(2, ControllerBehavior.calculateWeakness(ControllerBehavior.Element.Aqua, ControllerBehavior.Element.Elec));
+		Assert.Equal(2, ControllerBehavior.calculateWeakness(ControllerBehavior.Element.Elec, ControllerBehavior.Element.Wood));
+		Assert.Equal(2, ControllerBehavior.calculateWeakness(ControllerBehavior.Element.Wood, ControllerBehavior.Element.Fire));
+		Assert.Equal(1, ControllerBehavior.calculateWeakness(ControllerBehavior.Element.Aqua, ControllerBehavior.Element.Fire));
+		Assert.Equal(1, ControllerBehavior.calculateWeakness(ControllerBehavior.Element.Null, ControllerBehavior.Element.Elec));
+	}
+
+	[Fact]
+	public void twoPlayersHitAcrossTheGridAndTheFirstAtZeroLoses()
+	{
+		Game.load("TitleScene");
+		ControllerBehavior.multi = true;
+		Application.LoadLevel("BattleScene");
+		Game.frames(100);
+		ControllerBehavior.playerControllerMode[1] = 0;
+		fight();
+		fight();
+		ControllerBehavior.playerControllerMode[1] = 1;
+		PlayerBehavior second = player(1);
+		Assert.Equal(9, second.gameObject.layer);
+		int hp = second.HP;
+		Game.tap(KeyCode.X);
+		Game.frames(30);
+		Assert.Equal(hp - player().damage, second.HP);
+		second.HP = 0;
+		Game.frames(1);
+		Assert.True(GameObject.Find("Controller").GetComponent<ControllerBehavior>().multiover);
+		Game.frames(200);
+		Assert.Equal(hp, player(1).HP);
+		Assert.Empty(Host.errors);
+	}
 }
