@@ -752,6 +752,7 @@ public class LevelSelectController : MonoBehaviour {
         // The LevelData object survives scene loads, which carries the chosen stage name into the
         // battle scene.
         GameObject.Find("LevelData").GetComponent<PersistentLevelData>().setStage(currentPillar.GetComponent<PillarBehavior>().getName());
+        ControllerBehavior.demo = false;
         Application.LoadLevel("BattleScene");
     }
     /// <summary>

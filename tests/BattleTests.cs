@@ -149,6 +149,25 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void stageSelectBattleWonGoesBackToStageSelect()
+	{
+		Game.load("LevelSelect");
+		Game.frames(2);
+		Game.tap(KeyCode.RightArrow);
+		Game.tap(KeyCode.Z);
+		Game.tap(KeyCode.RightArrow);
+		Game.tap(KeyCode.Z);
+		Game.frames(170);
+		fight();
+		foreach(GameObject e in ControllerBehavior.enemies.ToArray()) kill(e.GetComponent<EnemyBehavior>());
+		Game.frames(60);
+		Game.tap(KeyCode.Z);
+		Assert.Equal("LevelSelect", Application.loadedLevelName);
+		Assert.True(DataAccess.getData().stageData.Single(st => st.name == "1a").beaten);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
 	public void onlyAFasterClearReplacesTheRecord()
 	{
 		foreach(string old in new[] { "59:00:000", "00:00:001" })
