@@ -125,13 +125,15 @@ public class VirusTests
 	}
 
 	[Fact]
-	public void swordySPLifeSwordHitsPlayer()
+	public void swordySPLifeSwordDeletesPlayerInOneStroke()
 	{
 		PlayerBehavior p = battle("f");
-		p.HP = 300;
-		Game.frames(200);
+		Game.frames(180);
 		Assert.Equal(14, virus(0).panelLocation);
 		Assert.Equal(100, p.HP);
+		Game.frames(20);
+		Assert.Equal(0, p.HP);
+		Assert.True(ControllerBehavior.playerDeleted);
 		Assert.Empty(Host.errors);
 	}
 
@@ -190,6 +192,21 @@ public class VirusTests
 		Game.frames(100);
 		Assert.Equal(80, p.HP);
 		Assert.False(virus(2).GetComponent<CanodumbBehavior>().attacking);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void reticleOfDeletedCanodumbGoesWithIt()
+	{
+		PlayerBehavior p = battle("1a");
+		Game.tap(KeyCode.UpArrow);
+		Game.frames(10);
+		Assert.NotNull(GameObject.Find("reticle(Clone)"));
+		panel(6).ApplyDamageBlue(60, false, ControllerBehavior.Element.Null, p.gameObject);
+		Game.frames(90);
+		Assert.Null(GameObject.Find("reticle(Clone)"));
+		Assert.Equal(2, ControllerBehavior.enemies.Count);
+		Assert.Equal(100, p.HP);
 		Assert.Empty(Host.errors);
 	}
 
@@ -369,7 +386,7 @@ public class VirusTests
 	[Fact]
 	public void protoshieldMakesOwnerInvulnerableUntilItFades()
 	{
-		PlayerBehavior p = battle("debug");
+		battle("debug");
 		EnemyBehavior cube = virus(1);
 		protoshieldBehavior s = part<protoshieldBehavior>("protoshield");
 		s.Setup(15, cube);
