@@ -35,7 +35,7 @@ public class VirusTests
 
 	static string look(EnemyBehavior e)
 	{
-		return e.transform.Find("Body").renderer.sharedMaterial.name;
+		return NaviHelperMethods.findObjectInNavi(e.gameObject, "Body").renderer.sharedMaterial.name;
 	}
 
 	[Fact]
@@ -148,7 +148,7 @@ public class VirusTests
 		Assert.NotEqual(1, s.panelLocation / 10);
 		Assert.True(panel(s.panelLocation).isOccupied);
 		Assert.False(panel(15).isOccupied);
-		Assert.True(s.transform.Find("Body").renderer.enabled);
+		Assert.True(NaviHelperMethods.findObjectInNavi(s.gameObject, "Body").renderer.enabled);
 		Assert.Empty(Host.errors);
 	}
 
@@ -159,7 +159,7 @@ public class VirusTests
 		EnemyBehavior s = virus(2);
 		Game.frames(310);
 		Assert.True(s.isInvisible && s.invul);
-		Assert.False(s.transform.Find("Body").renderer.enabled);
+		Assert.False(NaviHelperMethods.findObjectInNavi(s.gameObject, "Body").renderer.enabled);
 		Game.frames(120);
 		Assert.Equal(13, s.panelLocation);
 		Assert.True(s.counterable);

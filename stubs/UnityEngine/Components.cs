@@ -87,7 +87,6 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public bool loop;
-		public float volume = 1f;
 		public float time;
 		public bool isPlaying { get; private set; }
 
@@ -128,7 +127,6 @@ namespace UnityEngine
 	public class Animation : Behaviour, IEnumerable
 	{
 		public AnimationClip clip;
-		public bool playAutomatically = true;
 		public WrapMode wrapMode;
 		private readonly List<AnimationState> states = new List<AnimationState>();
 

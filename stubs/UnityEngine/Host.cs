@@ -260,14 +260,6 @@ namespace UnityEngine
 			return c;
 		}
 
-		internal static void stopCoroutines(MonoBehaviour owner)
-		{
-			foreach(Coroutine c in coroutines)
-			{
-				if(c.owner == (object)owner) c.done = true;
-			}
-		}
-
 		static void step(Coroutine c)
 		{
 			c.waitingFor = null;

@@ -121,16 +121,6 @@ namespace UnityEngine
 			return Host.startCoroutine(this, routine);
 		}
 
-		public Coroutine StartCoroutine(string methodName)
-		{
-			MethodInfo m = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			return StartCoroutine((IEnumerator)m.Invoke(this, null));
-		}
-
-		public void StopAllCoroutines()
-		{
-			Host.stopCoroutines(this);
-		}
 	}
 
 	public sealed class GameObject : Object

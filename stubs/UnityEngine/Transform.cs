@@ -27,22 +27,11 @@ namespace UnityEngine
 		}
 
 		public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
-		public int childCount { get { return children.Count; } }
 
 		public Transform GetChild(int index)
 		{
 			return children[index];
 		}
-
-		public Transform Find(string name)
-		{
-			foreach(Transform t in children)
-			{
-				if(t.name == name) return t;
-			}
-			return null;
-		}
-
 		public IEnumerator GetEnumerator()
 		{
 			return new List<Transform>(children).GetEnumerator();
@@ -95,16 +84,6 @@ namespace UnityEngine
 		public void Translate(float x, float y, float z, Transform relativeTo)
 		{
 			Translate(new Vector3(x, y, z), relativeTo);
-		}
-
-		public void Rotate(Vector3 eulerAngles)
-		{
-			localRotation = localRotation * Quaternion.Euler(eulerAngles);
-		}
-
-		public void Rotate(float x, float y, float z)
-		{
-			Rotate(new Vector3(x, y, z));
 		}
 
 		public void Rotate(Vector3 axis, float angle)
