@@ -29,17 +29,11 @@ public class PlayerBehavior : MonoBehaviour
 	public bool isHit;
 	public bool movable;
 	public bool takingInput = true;
-	public Stack<GameObject> chips;
+	public Stack<GameObject> chips = new Stack<GameObject>();
 	
 	private const int fullCharge = 100;
 	private int hitCount, moveCount, counterCount;
 	private bool invulnerable, stunned;
-	
-	void Awake()
-	{
-		// Its own stack, not one shared through the prefab.
-		chips = new Stack<GameObject>();
-	}
 	
 	void Start()
 	{

@@ -39,8 +39,6 @@ public static partial class Program
 
 	public static void register()
 	{
-		Host.layerNames[0] = "Default";
-		Host.layerNames[8] = "Player";
 		Host.layerNames[9] = "Multiplayer";
 		registerScenes();
 		registerPrefabs();
