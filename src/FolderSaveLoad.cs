@@ -21,17 +21,18 @@ public class FolderSaveLoad
 	{
 		if(File.Exists("Folder.bin"))
 		{
-			Stream stream = File.Open("Folder.bin", FileMode.Open);
-			BinaryFormatter bFormatter = new BinaryFormatter();
-			bFormatter.Binder = new SaveDataBinder();
-			Folders theFolder = (Folders)bFormatter.Deserialize(stream);
-			stream.Close();
-			return theFolder;
+			using(Stream stream = File.Open("Folder.bin", FileMode.Open))
+			{
+				BinaryFormatter bFormatter = new BinaryFormatter();
+				bFormatter.Binder = new SaveDataBinder();
+				Folders theFolder = (Folders)bFormatter.Deserialize(stream);
+				return theFolder;
+			}
 		}
 		else
 		{
-			// When Folder.bin is missing, all five default files are written first and then read
-			// back.
+			// When Folder.bin is missing, the default files that are missing are written first and
+			// then read back.
 			saveDefault();
 			return LoadFolder();
 		}
@@ -39,18 +40,24 @@ public class FolderSaveLoad
 
 	public static void saveDefault()
 	{
-		SaveFolder(FolderSaveLoad.defaultFolder().chipNames, 
-		           FolderSaveLoad.defaultFolder().chipCodes);
+		if(!File.Exists("Folder.bin"))
+			SaveFolder(FolderSaveLoad.defaultFolder().chipNames, 
+			           FolderSaveLoad.defaultFolder().chipCodes);
 
-		// This writes the files "1", "2", "3" and "pack", each holding the default folder.
-		SaveFolder("1", FolderSaveLoad.defaultFolder().chipNames, 
-		           FolderSaveLoad.defaultFolder().chipCodes);
-		SaveFolder("2", FolderSaveLoad.defaultFolder().chipNames, 
-		           FolderSaveLoad.defaultFolder().chipCodes);
-		SaveFolder("3", FolderSaveLoad.defaultFolder().chipNames, 
-		           FolderSaveLoad.defaultFolder().chipCodes);
-		SaveFolder("pack", FolderSaveLoad.defaultFolder().chipNames, 
-		           FolderSaveLoad.defaultFolder().chipCodes);
+		// This writes whichever of the files "1", "2", "3" and "pack" is missing, each holding the
+		// default folder.
+		if(!File.Exists("1"))
+			SaveFolder("1", FolderSaveLoad.defaultFolder().chipNames, 
+			           FolderSaveLoad.defaultFolder().chipCodes);
+		if(!File.Exists("2"))
+			SaveFolder("2", FolderSaveLoad.defaultFolder().chipNames, 
+			           FolderSaveLoad.defaultFolder().chipCodes);
+		if(!File.Exists("3"))
+			SaveFolder("3", FolderSaveLoad.defaultFolder().chipNames, 
+			           FolderSaveLoad.defaultFolder().chipCodes);
+		if(!File.Exists("pack"))
+			SaveFolder("pack", FolderSaveLoad.defaultFolder().chipNames, 
+			           FolderSaveLoad.defaultFolder().chipCodes);
 	}
 	
 	public static void SaveFolder(string name, string[] cNames, char[] cCodes)
@@ -67,19 +74,19 @@ public class FolderSaveLoad
 	{
 		if(File.Exists(name))
 		{
-			Stream stream = File.Open(name, FileMode.Open);
-			BinaryFormatter bFormatter = new BinaryFormatter();
-			bFormatter.Binder = new SaveDataBinder();
-			Folders theFolder = (Folders)bFormatter.Deserialize(stream);
-			stream.Close();
-			return theFolder;
+			using(Stream stream = File.Open(name, FileMode.Open))
+			{
+				BinaryFormatter bFormatter = new BinaryFormatter();
+				bFormatter.Binder = new SaveDataBinder();
+				Folders theFolder = (Folders)bFormatter.Deserialize(stream);
+				return theFolder;
+			}
 		}
 		else
 		{
-			// When the named file is missing, the defaults are written and the result comes from
-			// Folder.bin.
+			// When the named file is missing, the missing defaults are written and read back.
 			saveDefault();
-			return LoadFolder();
+			return LoadFolder(name);
 		}
 	}
 	

@@ -242,6 +242,13 @@ public class MenuTests
 		Folders one = FolderSaveLoad.LoadFolder("1");
 		Assert.Equal(new[] { "ChipCannon" }, one.chipNames);
 		Assert.Equal(new[] { 'B' }, one.chipCodes);
+		FolderSaveLoad.SaveFolder(new[] { "ChipSword" }, new[] { 'C' });
+		File.Delete("3");
+		Assert.Equal(FolderSaveLoad.defaultFolder().chipNames, FolderSaveLoad.LoadFolder("3").chipNames);
+		Assert.Equal(new[] { "ChipSword" }, FolderSaveLoad.LoadFolder().chipNames);
+		File.Delete("Folder.bin");
+		Assert.Equal(FolderSaveLoad.defaultFolder().chipNames, FolderSaveLoad.LoadFolder().chipNames);
+		Assert.Equal(new[] { "ChipCannon" }, FolderSaveLoad.LoadFolder("1").chipNames);
 	}
 
 	[Fact]
