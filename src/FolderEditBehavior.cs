@@ -97,8 +97,8 @@ public class FolderEditBehavior : MonoBehaviour {
 		drawPack();
 		drawInfo();
 		drawFolder();
-		Draw(21 + 168*arrowFolderIndex, (int)(144 - arrowUp.height/2 + waveUp), arrowUp, 1);
-		Draw(21 + 168*arrowPackIndex, (int)(Screen.height - 144 - arrowUp.height/2 + waveDown), arrowDown, 1);
+		Draw(21 + 175*arrowFolderIndex, (int)(144 - arrowUp.height/2 + waveUp), arrowUp, 1);
+		Draw(21 + 175*arrowPackIndex, (int)(Screen.height - 144 - arrowUp.height/2 + waveDown), arrowDown, 1);
 	}
 	
 	private void ButtonPress(){
@@ -381,9 +381,9 @@ public class FolderEditBehavior : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Builds a chip prefab instance for every lookup, and sets elem as a side effect. drawInfo
-	/// relies on elem matching the most recent call, and updateImages finishes with updateInfo for
-	/// that reason.
+	/// Builds a chip prefab instance for every lookup, destroyed once read, and sets elem as a side
+	/// effect. drawInfo relies on elem matching the most recent call, and updateImages finishes with
+	/// updateInfo for that reason.
 	/// </summary>
 	private string[] RetrieveInfo(string chip){ // gets all the chip text information
 		GameObject prefab = Instantiate(Resources.Load<GameObject>("Prefabs/Chips/" + chip)) as GameObject;
@@ -394,6 +394,7 @@ public class FolderEditBehavior : MonoBehaviour {
 		info[3] = prefab.GetComponent<ChipBehavior>().getDmg().ToString();
 		info[4] = prefab.GetComponent<ChipBehavior>().getType().ToString();
 		elem = prefab.GetComponent<ChipBehavior>().getElement();
+		Destroy(prefab);
 		return info;
 	}
 	
@@ -433,6 +434,8 @@ public class FolderEditBehavior : MonoBehaviour {
 				index++;
 				chars = 0;
 				maxreached = false;
+				if(index == info.Length)
+					break;
 			}
 		}
 		return info;

@@ -178,6 +178,7 @@ public class MenuTests
 		Assert.Contains("\n80\n", text());
 		Assert.Contains("cuts enemy in front!", text());
 		Assert.True(drawn("Null"));
+		Assert.Null(GameObject.Find("ChipRecov10(Clone)"));
 		Game.tap(KeyCode.DownArrow);
 		Game.tap(KeyCode.Z);
 		taps(KeyCode.DownArrow, 3);
