@@ -56,6 +56,7 @@ public class MenuTests
 		Game.frames(2);
 		MenuBehavior menu = GameObject.Find("Menu").GetComponent<MenuBehavior>();
 		Assert.Equal(new[] { 4, 3 }, new[] { menu.buttons[0].Length, menu.buttons[1].Length });
+		Assert.Equal(new Vector3(8.47f, 0.25f, -31.37f), GameObject.Find("MegaNavi(Clone)").transform.localPosition);
 		Game.tap(KeyCode.UpArrow);
 		Assert.True(drawn("ExitHighlight"));
 		taps(KeyCode.DownArrow, 2);

@@ -9,7 +9,7 @@ namespace UnityEngine
 	{
 		internal readonly List<Transform> children = new List<Transform>();
 		[System.NonSerialized] private Transform parentTransform;
-		public Vector3 localPosition;
+		public Vector3 localPosition { get; set; }
 		public Quaternion localRotation = Quaternion.identity;
 		public Vector3 localScale = Vector3.one;
 
