@@ -72,11 +72,12 @@ public static class DataAccess
 		accessAnimation();
 		if(File.Exists("eguze.sav"))
 		{
-			Stream stream = File.Open("eguze.sav", FileMode.Open);
-			BinaryFormatter bFormatter = new BinaryFormatter();
-			bFormatter.Binder = new SaveDataBinder();
-			data = (Data)bFormatter.Deserialize(stream);
-			stream.Close();
+			using(Stream stream = File.Open("eguze.sav", FileMode.Open))
+			{
+				BinaryFormatter bFormatter = new BinaryFormatter();
+				bFormatter.Binder = new SaveDataBinder();
+				data = (Data)bFormatter.Deserialize(stream);
+			}
 		}
 		else
 		{

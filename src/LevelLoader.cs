@@ -30,10 +30,10 @@ public class LevelLoader{
 	}
 
 	public static Level LoadLevel(string path){
-		Stream stream = File.Open ("Levels/" + path, FileMode.Open);
-		BinaryFormatter bFormatter = new BinaryFormatter ();
-		Level l =(Level) bFormatter.Deserialize (stream);
-		stream.Close ();
-		return l;
+		using (Stream stream = File.Open ("Levels/" + path, FileMode.Open)) {
+			BinaryFormatter bFormatter = new BinaryFormatter ();
+			Level l =(Level) bFormatter.Deserialize (stream);
+			return l;
+		}
 	}
 }

@@ -119,7 +119,7 @@ public class PillarBehavior : MonoBehaviour {
         {
             // Centres the rank on the pillar's screen position; the GUI y axis is flipped from
             // screen y, hence Screen.height minus.
-            LevelSelectController.drawText(font, 6, rank, new Vector2(mainCamera.WorldToScreenPoint(gameObject.transform.position).x - font.getGlyphSize() * 6 / 2 * rank.Length, Screen.height - (mainCamera.WorldToScreenPoint(gameObject.transform.position).y + font.getGlyphSize() * 6 / 2 * rank.Length)));
+            LevelSelectController.drawText(font, 6, rank, new Vector2(mainCamera.WorldToScreenPoint(gameObject.transform.position).x - font.getGlyphSize() * 6 / 2 * rank.Length, Screen.height - (mainCamera.WorldToScreenPoint(gameObject.transform.position).y + font.getGlyphSize() * 6 / 2)));
         }
     }
 }
