@@ -12,6 +12,7 @@ public class ExplosionBehavior : MonoBehaviour {
     System.Random locRandomizer = new System.Random();
     int loc = 1;
     List<Renderer> explosionStage = new List<Renderer>();
+    Vector3 offset;
 
     void Start () {
         foreach(Renderer r in gameObject.GetComponentsInChildren<Renderer>()){
@@ -20,10 +21,9 @@ public class ExplosionBehavior : MonoBehaviour {
         }
 
         StartCoroutine(ExplosionPhases());
-        // Positioned in Start, after Setup has set loc; the random offset from Setup is
-        // overwritten here because position is assigned outright.
+        // Positioned in Start, after Setup has set loc and the random offset.
         transform.position = ControllerBehavior.panels[loc].transform.position;
-        transform.Translate(new Vector3(0.5f,0,0), ControllerBehavior.panels[loc].transform);
+        transform.Translate(new Vector3(0.5f,0,0) + offset, ControllerBehavior.panels[loc].transform);
     }
 	
 	void Update () {
@@ -35,7 +35,7 @@ public class ExplosionBehavior : MonoBehaviour {
         loc = l;
         if(locRandom){
             // Random offset of up to 1 unit left and down in the panel's space.
-            transform.Translate(new Vector3(-(float)locRandomizer.NextDouble()*1f, -(float)locRandomizer.NextDouble()*1f, 0), ControllerBehavior.panels[loc].transform);
+            offset = new Vector3(-(float)locRandomizer.NextDouble()*1f, -(float)locRandomizer.NextDouble()*1f, 0);
         }
     }
 
