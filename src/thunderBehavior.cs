@@ -62,9 +62,9 @@ public class thunderBehavior : MonoBehaviour {
 					else
 						this.changeLocationSlide(currentPanel-10, actionTime);
 				}
-			} else if(this.direction == 1) {
+			} else if(this.direction == 1 && findNearestEnemy() != null) {
 				// Direction 1 chases the nearest enemy, moving within the column until some enemy
-				// is in the current row.
+				// is in the current row; with none left it waits where it is.
 				if(!checkIfEnemyRow()) {
 					if(ControllerBehavior.panels[currentPanel].GetComponent<BattlesquareBehavior>().row < getRowFromEnemy(findNearestEnemy()))
 						this.changeLocationSlide(currentPanel+directionalMovement, actionTime);
