@@ -65,7 +65,6 @@ public class tossedObjectBehavior : MonoBehaviour {
 		this.delay = delay;
 		Mathf.Clamp (throwPanel,1,26);
 		Mathf.Clamp(landingPanel,1,26);
-		StartCoroutine (delayDestroy (delay));
 	}
 	
 	public void setup(int from, int land, bool red, int dmg, ControllerBehavior.Element elem, bool rot, float delay, float offset) {
