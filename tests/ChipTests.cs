@@ -48,7 +48,9 @@ public class ChipTests
 	[Fact]
 	public void cannonHitsOnlyTheFirstVirusInTheRow()
 	{
-		use(ready(), "ChipCannon", 90);
+		use(ready(), "ChipCannon", 15);
+		Assert.True(GameObject.Find("explosion(Clone)").transform.position.y < ControllerBehavior.panels[15].transform.position.y);
+		Game.frames(75);
 		Assert.Equal(new[] { 200, 160, 200 }, new[] { hp(4), hp(15), hp(26) });
 		Assert.Empty(Host.errors);
 	}
@@ -152,6 +154,18 @@ public class ChipTests
 	}
 
 	[Fact]
+	public void bombTossedWithADelayLandsBeforeItGoes()
+	{
+		ready();
+		GameObject bomb = Object.Instantiate(Resources.Load<GameObject>("Prefabs/Attacks/minibomb")) as GameObject;
+		bomb.GetComponent<tossedObjectBehavior>().setup(12, 15, false, 50, ControllerBehavior.Element.Null, true, 0.5f);
+		Game.frames(120);
+		Assert.Equal(150, hp(15));
+		Assert.Null(GameObject.Find("minibomb(Clone)"));
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
 	public void recov10HealsTenUpToFullHP()
 	{
 		PlayerBehavior p = ready();
@@ -194,6 +208,28 @@ public class ChipTests
 	{
 		use(ready(), "ChipThunder", 180);
 		Assert.Equal(new[] { 160, 200 }, new[] { hp(4), hp(15) });
+		Assert.Empty(Host.errors);
+	}
+
+	/// <summary>
+	/// The last virus goes just as the bolt ends a step, before the battle's end stops it.
+	/// </summary>
+	[Fact]
+	public void thunderOutlivesTheLastVirus()
+	{
+		PlayerBehavior p = ready();
+		foreach(GameObject e in ControllerBehavior.enemies) e.GetComponent<EnemyBehavior>().HP = 1;
+		Game.tap(KeyCode.X);
+		Game.frames(30);
+		Game.tap(KeyCode.UpArrow);
+		Game.tap(KeyCode.X);
+		Game.frames(30);
+		Game.tap(KeyCode.DownArrow);
+		Game.tap(KeyCode.DownArrow);
+		use(p, "ChipThunder", 28);
+		Game.tap(KeyCode.X);
+		Game.frames(120);
+		Assert.Empty(ControllerBehavior.enemies);
 		Assert.Empty(Host.errors);
 	}
 
