@@ -29,7 +29,7 @@ public class ChipThunderBehavior : MonoBehaviour, Chip {
 		// The player waits out the shoot animation while the ball spawns immediately.
 		player.GetComponent<PlayerBehavior>().WaitForShootingAnimation(player.animation["ChipShoot"].length);
 		GameObject thunder = this.InstantiateLayered(Resources.Load<GameObject>("Prefabs/Attacks/thunderBall"));
-		// Passes raw 40 rather than calculateDamage; the ball starts one panel ahead.
-		thunder.GetComponent<thunderBehavior>().spawn((int)(player.GetComponent<PlayerBehavior>().currentPanelIndex) + 1, 40, 1, 1f, player);
+		// The ball starts one panel ahead.
+		thunder.GetComponent<thunderBehavior>().spawn((int)(player.GetComponent<PlayerBehavior>().currentPanelIndex) + 1, mainChipBehavior.calculateDamage(40), 1, 1f, player);
 	}
 }

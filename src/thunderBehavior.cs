@@ -35,7 +35,7 @@ public class thunderBehavior : MonoBehaviour {
 		Animate ();
 		// Ends after five completed steps, or as soon as the current panel reports this object as
 		// occupying it; the panel's yellow marker and stun are cleared before shrinking away.
-		if (this.step == 5 || ControllerBehavior.panels [currentPanel].GetComponent<BattlesquareBehavior> ().getOccupied (this.gameObject)) {
+		if (!destroyed && (this.step == 5 || ControllerBehavior.panels [currentPanel].GetComponent<BattlesquareBehavior> ().getOccupied (this.gameObject))) {
 			ControllerBehavior.panels[currentPanel].GetComponent<BattlesquareBehavior>().ChangeYellow(false, this.gameObject);
 			if(direction == 0)
 				ControllerBehavior.panels[currentPanel].GetComponent<BattlesquareBehavior>().isRedStun = false;
