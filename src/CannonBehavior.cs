@@ -40,7 +40,8 @@ public class CannonBehavior : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		gameObject.transform.position = Arm.transform.position;
+		if(Arm != null)
+			gameObject.transform.position = Arm.transform.position;
 		if(parent == null)
 		{
 			destroy();

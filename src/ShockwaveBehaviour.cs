@@ -28,6 +28,10 @@ public class ShockwaveBehaviour : MonoBehaviour {
 			if(ControllerBehavior.panels[currentPanel-directionalMovement] == null)
 			{
 				ControllerBehavior.panels[currentPanel].GetComponent<BattlesquareBehavior>().ChangeYellow(false,gameObject);
+				if(direction==0)
+					ControllerBehavior.panels[currentPanel].GetComponent<BattlesquareBehavior>().damageValueRed = 0;
+				else if(direction==1)
+					ControllerBehavior.panels[currentPanel].GetComponent<BattlesquareBehavior>().damageValueBlue = 0;
 				destroyed = true;
 				Destroy (gameObject);
 			}
