@@ -56,7 +56,7 @@ public class RollChipBehavior : MonoBehaviour {
 			hair.GetComponentInChildren<MeshRenderer>().enabled = true;
 			hairduo.GetComponentInChildren<SkinnedMeshRenderer>().enabled = false;
 		}
-		else{
+		else if(warpEffect == null){
 			hair.GetComponentInChildren<MeshRenderer>().enabled = false;
 			hairduo.GetComponentInChildren<SkinnedMeshRenderer>().enabled = true;
 		}
@@ -93,11 +93,11 @@ public class RollChipBehavior : MonoBehaviour {
 		gameObject.animation.Play("chipattack");
 		ControllerBehavior.panels [target].GetComponentInChildren<BattlesquareBehavior>().ApplyDamageBlue (30, false, ControllerBehavior.Element.Null, gameObject);
 		renderer = true;
-		yield return new WaitForSeconds (animation.clip.length);
+		yield return new WaitForSeconds (animation["chipattack"].length);
 		renderer = false;
 		hair.renderer.enabled=false;
 		gameObject.animation.Play("chipend");
-		yield return new WaitForSeconds (animation.clip.length);
+		yield return new WaitForSeconds (animation["chipend"].length);
 		StartCoroutine(leave());
 
 	}

@@ -59,17 +59,16 @@ public class RushBehavior : MonoBehaviour {
 	IEnumerator attack(){
 
 		target = findNewTarget();
-		// Warps to target-1, then strikes panelLocation+1. When the warp is blocked, the hit lands
-		// beside wherever the helper stayed.
+		// Warps to target-1, then strikes the target, also when the warp is blocked.
 		StartCoroutine (move (.13f, target - 1));
 		gameObject.animation.Play("Slash");
 		yield return new WaitForSeconds(animation.clip.length/3);
 		hitFX ();
 		// The panel is marked yellow only for the slash window and cleared after 3/4 of the clip.
-		ControllerBehavior.panels[panelLocation+1].GetComponentInChildren<BattlesquareBehavior>().setYellow();
-		ControllerBehavior.panels [panelLocation + 1].GetComponentInChildren<BattlesquareBehavior>().ApplyDamageBlue (30, true, ControllerBehavior.Element.Null, gameObject);
+		ControllerBehavior.panels[target].GetComponentInChildren<BattlesquareBehavior>().setYellow();
+		ControllerBehavior.panels [target].GetComponentInChildren<BattlesquareBehavior>().ApplyDamageBlue (30, true, ControllerBehavior.Element.Null, gameObject);
 		yield return new WaitForSeconds(animation.clip.length*3/4);
-		ControllerBehavior.panels[panelLocation+1].GetComponentInChildren<BattlesquareBehavior>().setEmpty();
+		ControllerBehavior.panels[target].GetComponentInChildren<BattlesquareBehavior>().setEmpty();
 		gameObject.animation.Play("Idle");
 		yield return new WaitForSeconds(speed);
 		// count is incremented after the next attack starts, so there are four slashes in total
