@@ -35,7 +35,7 @@ public class thunderBehavior : MonoBehaviour {
 		Animate ();
 		// Ends after five completed steps, or as soon as the current panel reports this object as
 		// occupying it; the panel's yellow marker and stun are cleared before shrinking away.
-		if (this.step == 5 || ControllerBehavior.panels [currentPanel].GetComponent<BattlesquareBehavior> ().getOccupied (this.gameObject)) {
+		if (!destroyed && (this.step == 5 || ControllerBehavior.panels [currentPanel].GetComponent<BattlesquareBehavior> ().getOccupied (this.gameObject))) {
 			ControllerBehavior.panels[currentPanel].GetComponent<BattlesquareBehavior>().ChangeYellow(false, this.gameObject);
 			if(direction == 0)
 				ControllerBehavior.panels[currentPanel].GetComponent<BattlesquareBehavior>().isRedStun = false;
@@ -62,9 +62,9 @@ public class thunderBehavior : MonoBehaviour {
 					else
 						this.changeLocationSlide(currentPanel-10, actionTime);
 				}
-			} else if(this.direction == 1) {
+			} else if(this.direction == 1 && findNearestEnemy() != null) {
 				// Direction 1 chases the nearest enemy, moving within the column until some enemy
-				// is in the current row.
+				// is in the current row; with none left it waits where it is.
 				if(!checkIfEnemyRow()) {
 					if(ControllerBehavior.panels[currentPanel].GetComponent<BattlesquareBehavior>().row < getRowFromEnemy(findNearestEnemy()))
 						this.changeLocationSlide(currentPanel+directionalMovement, actionTime);
