@@ -176,17 +176,15 @@ public class BattlesquareBehavior : MonoBehaviour {
 				return false;
 			}
 		}
-		if(!isRed) {
-			// Uses panelLocation - 1; for the leftmost column (1, 11, 21) this index holds no
-			// panel.
+		// The leftmost column (1, 11, 21) has no panel at panelLocation - 1 and the rightmost
+		// (6, 16, 26) none at panelLocation + 1, so nothing there blocks reclaim.
+		if(!isRed && ControllerBehavior.panels[panelLocation - 1] != null) {
 			foreach(GameObject c in ControllerBehavior.panelsInRows[ControllerBehavior.panels[panelLocation - 1].GetComponent<BattlesquareBehavior>().row]) {
 				if(c != null && c.GetComponent<BattlesquareBehavior>().stolen) {
 					return false;
 				}
 			}
-		} else {
-			// Uses panelLocation + 1; for the rightmost column (6, 16, 26) this index holds no
-			// panel.
+		} else if(isRed && ControllerBehavior.panels[panelLocation + 1] != null) {
 			foreach(GameObject c in ControllerBehavior.panelsInRows[ControllerBehavior.panels[panelLocation + 1].GetComponent<BattlesquareBehavior>().row]) {
 				if(c != null && c.GetComponent<BattlesquareBehavior>().stolen) {
 					return false;
@@ -335,11 +333,10 @@ public class BattlesquareBehavior : MonoBehaviour {
 	public void setRed(bool red, GameObject user) {
 		if(user.layer != 9) {
 			isRed = red;
+			setTextureRed(isRed);
 		} else {
-			this.getPanelBehavior(calculateMirroredPanel(this.panelLocation)).isRed = red;
+			this.getPanelBehavior(calculateMirroredPanel(this.panelLocation)).setRed(red, this.gameObject);
 		}
-		// The texture follows this panel's isRed even when the mirrored panel was the one changed.
-		setTextureRed(isRed);
 	}
 
 	/// <summary>
@@ -487,10 +484,8 @@ public class BattlesquareBehavior : MonoBehaviour {
 
 	public void setDim() {
 		Material[] array = new Material[3];
-		array[2] = dim;
-		// CopyTo runs after slot 2 is set, so a renderer that already has three materials
-		// overwrites the dim entry.
 		GetComponentInChildren<Renderer>().materials.CopyTo(array, 0);
+		array[2] = dim;
 		GetComponentInChildren<Renderer>().materials = array;
 	}
 
