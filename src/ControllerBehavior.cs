@@ -559,16 +559,17 @@ public class ControllerBehavior : MonoBehaviour
 	{
 		if(!battleDone)
 		{
-			// Single-player only: when the battle ends, the result is recorded once and then
-			// saved.
-			if(enemies.Count == 0 || player==null)
+			// Single-player only: when the viruses are all deleted, the result is recorded once
+			// and then saved; a destroyed player ends the battle unsaved.
+			if(enemies.Count == 0 || player[0]==null)
 			{
 				if(!multi)
 				{
 					battleDone=true;
-					if(player==null)
+					if(player[0]==null)
 					{
 						playerDeleted=true;
+						return;
 					}
 					Folder[0].Clear();
 					Folder[1].Clear();

@@ -370,6 +370,7 @@ public class GUIBehavior : MonoBehaviour
 					GUI.color = prevColor;
 				}
 				Draw((Screen.width + customGaugeBG.width)/2 - 25, 0, naviIcon, 1);
+				GUIUtility.RotateAroundPivot (-rotationAngle, new Vector2 ((Screen.width + customGaugeBG.width)/2 - 9.5f, 33));
 				Draw((Screen.width - customGaugeBG.width)/2, 0, customRing, 1);
 				if(canMenu == true)
 					ControllerBehavior.drawText(ControllerBehavior.General, 2, "F U L L", new Vector2(Screen.width/2 - 40, 25));

@@ -51,6 +51,42 @@ public class BattleTests
 		panel(virus.panelLocation).ApplyDamageBlue(virus.HP, false, ControllerBehavior.Element.Null);
 	}
 
+	static string texture(int i, int slot)
+	{
+		return ControllerBehavior.panels[i].GetComponentInChildren<Renderer>().materials[slot].mainTexture.name;
+	}
+
+	[Fact]
+	public void panelsShowTheirTypeAndStolenEdgePanelsComeBack()
+	{
+		battle("2b");
+		Assert.Equal("panel overlay poison", texture(4, 1));
+		Assert.Equal("panel overlay ice", texture(11, 1));
+		Assert.Equal("panel overlay lava", texture(16, 1));
+		battle("debug");
+		fight();
+		panel(1).steal();
+		panel(6).steal();
+		Game.frames(610);
+		Assert.False(panel(1).stolen || panel(6).stolen);
+		Assert.Equal("battlesquare red", texture(1, 0));
+		Assert.Equal("battlesquare blue", texture(6, 0));
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void destroyedPlayerEndsTheBattleAsDeleted()
+	{
+		battle("debug");
+		fight();
+		Object.Destroy(ControllerBehavior.player[0]);
+		Game.frames(2);
+		Assert.True(ControllerBehavior.playerDeleted);
+		Assert.True(ControllerBehavior.battleDone);
+		Game.tap(KeyCode.Z);
+		Assert.Equal("bunnytest3", ControllerBehavior.currentStage);
+	}
+
 	[Fact]
 	public void playerMovesOnlyOntoFreePanelsOfItsColour()
 	{
@@ -255,6 +291,8 @@ public class BattleTests
 		Game.frames(100);
 		Game.tap(KeyCode.A);
 		Assert.False(ControllerBehavior.isMenu);
+		Assert.NotEqual(0, Host.draws.Single(d => d.texture.name == "Mega").angle);
+		Assert.Equal(0, Host.draws.Single(d => d.texture.name == "customRing").angle);
 		Game.frames(525);
 		Game.tap(KeyCode.S);
 		Game.frames(20);
@@ -349,6 +387,9 @@ public class BattleTests
 		Game.tap(KeyCode.X);
 		Game.frames(30);
 		Assert.Equal(hp - player().damage, second.HP);
+		panel(4).setRed(false, second.gameObject);
+		Assert.Equal("battlesquare blue", texture(3, 0));
+		Assert.Equal("battlesquare blue", texture(4, 0));
 		second.HP = 0;
 		Game.frames(1);
 		Assert.True(GameObject.Find("Controller").GetComponent<ControllerBehavior>().multiover);

@@ -25,6 +25,7 @@ namespace UnityEngine
 			public Texture texture;
 			public Rect rect;
 			public Color color;
+			public float angle;
 		}
 
 		public static string resourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");

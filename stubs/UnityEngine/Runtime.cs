@@ -70,11 +70,13 @@ namespace UnityEngine
 		public static Color color = Color.white;
 		public static int depth;
 		static readonly Stack<Rect> groups = new Stack<Rect>();
+		internal static float angle;
 
 		internal static void beginCall()
 		{
 			color = Color.white;
 			groups.Clear();
+			angle = 0;
 		}
 
 		public static void DrawTexture(Rect position, Texture image)
@@ -89,7 +91,7 @@ namespace UnityEngine
 				position.x += g.x;
 				position.y += g.y;
 			}
-			Host.draws.Add(new Host.Draw { texture = image, rect = position, color = color });
+			Host.draws.Add(new Host.Draw { texture = image, rect = position, color = color, angle = angle });
 		}
 
 		public static void DrawTextureWithTexCoords(Rect position, Texture image, Rect texCoords, bool alphaBlend)
@@ -110,9 +112,11 @@ namespace UnityEngine
 
 	public static class GUIUtility
 	{
-		// Rotation only changes how later draws look, which nothing here shows.
+		// Rotation turns the later draws of the same OnGUI call, as GUI.matrix does; only the angle
+		// is kept, not the pivot.
 		public static void RotateAroundPivot(float angle, Vector2 pivotPoint)
 		{
+			GUI.angle += angle;
 		}
 	}
 
