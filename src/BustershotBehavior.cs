@@ -7,7 +7,7 @@ using System.Collections;
 /// </summary>
 public class BustershotBehavior : MonoBehaviour {
 
-	System.Random locRandomizer = new System.Random();
+	static System.Random locRandomizer = new System.Random();
 	Texture[] images = new Texture[3];
 
 	// Use this for initialization

@@ -16,6 +16,9 @@ public class ChargeOrbBehavior : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		m_Camera = Camera.main;
+		if(playerOrb) {
+			parent = ControllerBehavior.player[0];
+		}
 		chargeOrb = findObjectInOrb("ChargeOrb");
 		textures[0] = chargeOrb.GetComponentInChildren<Renderer>().material.mainTexture;
 		textures[1] = Resources.Load<Texture>("Textures/Effects/whiteChargedEffectTexture");
@@ -64,7 +67,7 @@ public class ChargeOrbBehavior : MonoBehaviour {
 		float angle = Mathf.Atan(xDiff/yDiff);
 		// Converts radians to degrees.
 		angle = 57.29578f * angle;
-		transform.rotation.Set(0,-angle,0,0);
+		transform.rotation = Quaternion.AngleAxis(-angle, Vector3.up);
 	}
 
 	private GameObject findObjectInOrb(string name) {
