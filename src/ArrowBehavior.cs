@@ -41,6 +41,9 @@ public class ArrowBehavior : MonoBehaviour {
 			{
 				enemy.GetComponentInChildren<PlayerBehavior>().chips.Pop();
 			}
+			if (direction == 0) {ControllerBehavior.panels[currentPanel].GetComponent<BattlesquareBehavior>().isRedStun = false;}
+			if (direction == 1) {ControllerBehavior.panels[currentPanel].GetComponent<BattlesquareBehavior>().isBlueStun = false;}
+			ControllerBehavior.panels[currentPanel].GetComponent<BattlesquareBehavior>().ChangeYellow(false, gameObject);
 			Destroy(gameObject);
 		}
 	}
@@ -78,6 +81,10 @@ public class ArrowBehavior : MonoBehaviour {
 		// the arrow on this call.
 		if(!checkIfValidMovement(panelToMoveTo))
 		{
+			if (direction == 0) {ControllerBehavior.panels[currentPanel].GetComponent<BattlesquareBehavior>().isRedStun = false;}
+			if (direction == 1) {ControllerBehavior.panels[currentPanel].GetComponent<BattlesquareBehavior>().isBlueStun = false;}
+			ControllerBehavior.panels[currentPanel].GetComponent<BattlesquareBehavior>().resetDamage();
+			ControllerBehavior.panels[currentPanel].GetComponent<BattlesquareBehavior>().ChangeYellow(false, gameObject);
 			Destroy(gameObject);
 		}
 	}
@@ -87,16 +94,16 @@ public class ArrowBehavior : MonoBehaviour {
 		float t = 0;
 		while (t < 1)
 		{
-			// Damage moves to the target panel once the slide passes 30% of its length;
-			// applyDmgEffect is called on every later frame too.
-			if(t > 0.3f)
+			// Damage moves to the target panel once the slide passes 30% of its length.
+			if(t > 0.3f && currentPanel != movingTo)
 			{
 				applyDmgEffect(movingTo);
 			}
 			// t reaches 1 after about 1/speed seconds, e.g. 1/7 s at movespeed 7, and each slide
 			// covers 2 units in total.
-			t += Time.deltaTime * speed;
-			transform.Translate(loc * Time.deltaTime * speed, ControllerBehavior.panels[currentPanel].transform);
+			float step = Mathf.Clamp(Time.deltaTime * speed, 0, 1 - t);
+			t += step;
+			transform.Translate(loc * step, ControllerBehavior.panels[currentPanel].transform);
 			yield return new WaitForSeconds(0); 
 		}
 		if (direction == 0) {changeLocationSlide(currentPanel-1, movespeed);}
@@ -143,8 +150,6 @@ public class ArrowBehavior : MonoBehaviour {
 	
 	void applyDmgEffect(int movingTo)
 	{
-		// After currentPanel becomes movingTo, later calls during the same slide clear and then
-		// mark that same panel again.
 		if(!checkIfValidMovement(currentPanel))
 		{
 			Destroy(gameObject);

@@ -74,7 +74,15 @@ public class elecringBehavior : MonoBehaviour
 			StartCoroutine(slideMovement( new Vector3(0, 0, -2.0f), speed,panelToMoveTo));
 		}
 		if(checkIfValidMovement(panelToMoveTo) == false)
+		{
+			if(direction == 0)
+				ControllerBehavior.panels[currentPanel].GetComponent<BattlesquareBehavior>().isRedStun = false;
+			else if(direction == 1)
+				ControllerBehavior.panels[currentPanel].GetComponent<BattlesquareBehavior>().isBlueStun = false;
+			ControllerBehavior.panels[currentPanel].GetComponent<BattlesquareBehavior>().resetDamage();
+			ControllerBehavior.panels[currentPanel].GetComponent<BattlesquareBehavior>().ChangeYellow(false, this.gameObject);
 			Destroy(this.gameObject);
+		}
 	}
 	
 	/// <summary>
@@ -102,16 +110,17 @@ public class elecringBehavior : MonoBehaviour
 	IEnumerator slideMovement(Vector3 loc, float speed, int movingTo)
 	{
 		// Once t passes 0.3 the hit and the stun move to the target panel; applyDmgEffect sets
-		// currentPanel to it, so later passes in the same slide repeat the hit there.
+		// currentPanel to it, so it runs once per slide.
 		float t = 0;
 		while(t < 1.0f)
 		{
-			if(t > 0.3f)
+			if(t > 0.3f && currentPanel != movingTo)
 			{
 				applyDmgEffect(movingTo);
 			}
-			t+= Time.deltaTime * speed;
-			transform.Translate(loc * Time.deltaTime * speed, ControllerBehavior.panels[currentPanel].transform); // wait for seconds 0
+			float step = Mathf.Clamp(Time.deltaTime * speed, 0, 1.0f - t);
+			t+= step;
+			transform.Translate(loc * step, ControllerBehavior.panels[currentPanel].transform); // wait for seconds 0
 			yield return new WaitForSeconds(0.0f);
 		}
 		// Each finished slide starts the next one, so the ring keeps moving until it is destroyed.

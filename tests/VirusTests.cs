@@ -289,6 +289,8 @@ public class VirusTests
 		PlayerBehavior p = battle("debug");
 		ArrowBehavior a = part<ArrowBehavior>("Arrow");
 		a.spawn(14, 10, 0, 1);
+		Game.frames(7);
+		Assert.True(panel(13).isRedStun && panel(13).isYellow && panel(13).damageValueRed == 10);
 		Game.frames(20);
 		Assert.Equal(90, p.HP);
 		Assert.True(a == null);
@@ -307,6 +309,8 @@ public class VirusTests
 		PlayerBehavior p = battle("debug");
 		elecringBehavior r = part<elecringBehavior>("elecring");
 		r.spawn(14, 10, 0, 1);
+		Game.frames(7);
+		Assert.True(panel(13).isRedStun && panel(13).isYellow && panel(13).damageValueRed == 10);
 		bool passed = false;
 		for(int i = 0; i < 40; i++)
 		{
@@ -315,6 +319,7 @@ public class VirusTests
 		}
 		Assert.True(passed);
 		Assert.True(r == null);
+		Assert.False(panel(11).isRedStun || panel(11).isYellow);
 		Assert.Equal(90, p.HP);
 		Game.tap(KeyCode.UpArrow);
 		Assert.Equal(12, p.currentPanelIndex);
