@@ -34,6 +34,7 @@ public class FireRingBehavior : MonoBehaviour {
 	{
 		yield return new WaitForSeconds(seconds);
 		ControllerBehavior.panels[loc].GetComponent<BattlesquareBehavior>().ChangeYellow(false, gameObject);
+		ControllerBehavior.panels[loc].GetComponent<BattlesquareBehavior>().damageValueRed = 0;
 		Destroy(gameObject);
 	}
 }

@@ -344,6 +344,21 @@ public class VirusTests
 	}
 
 	[Fact]
+	public void fireRingLeavesNoFireOnItsPanelOnceGone()
+	{
+		PlayerBehavior p = battle("debug");
+		FireRingBehavior f = part<FireRingBehavior>("FireRing");
+		f.setup(11, 10);
+		Game.frames(242);
+		Assert.True(f == null);
+		Game.tap(KeyCode.LeftArrow);
+		Game.frames(2);
+		Assert.Equal(11, p.currentPanelIndex);
+		Assert.Equal(100, p.HP);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
 	public void fireTowerChainsTowardPlayerRowAndStopsAtEdge()
 	{
 		PlayerBehavior p = battle("debug");
