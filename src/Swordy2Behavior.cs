@@ -78,13 +78,13 @@ public class Swordy2Behavior : MonoBehaviour
 			//  Default action, move toward the player's row
 				
 				
-			if (ControllerBehavior.player[0].GetComponentInChildren<PlayerBehavior>().currentPanelIndex < mainBehavior.panelLocation) {
+			if (ControllerBehavior.player[0].GetComponentInChildren<PlayerBehavior>().currentPanelIndex / 10 < mainBehavior.panelLocation / 10) {
 				// Moves one row up or down (10 panel numbers) toward the player if that panel is
 				// free.
 				if(ControllerBehavior.isOccupied (mainBehavior.panelLocation - 10, gameObject) == false){
 					Movement (mainBehavior.panelLocation - 10);
 				}
-			} else if (ControllerBehavior.player[0].GetComponentInChildren<PlayerBehavior>().currentPanelIndex > mainBehavior.panelLocation) {
+			} else if (ControllerBehavior.player[0].GetComponentInChildren<PlayerBehavior>().currentPanelIndex / 10 > mainBehavior.panelLocation / 10) {
 				if(ControllerBehavior.isOccupied (mainBehavior.panelLocation + 10, gameObject) ==false){
 					Movement (mainBehavior.panelLocation + 10);
 				}
@@ -190,7 +190,7 @@ public class Swordy2Behavior : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Scans columns 6 down to 2 and returns the first holding a panel whose getRed is true; if
+	/// Scans columns 6 down to 1 and returns the first holding a panel whose getRed is true; if
 	/// none, 5 is returned.
 	/// </summary>
 	int PanelChecker(BattlesquareBehavior[] b, int[][] p, bool rd){
@@ -199,7 +199,7 @@ public class Swordy2Behavior : MonoBehaviour
 		int[][] searchOrder = p;
 		bool redDecider = rd;
 		//searches through every panel and saves which row is the correct one to "steal"
-		for(int i = 5; i > 0; i--){
+		for(int i = 5; i >= 0; i--){
 			
 			foreach(int j in searchOrder[i]){
 				if(panelArray[j].getRed(gameObject) == !redDecider){return count;}
@@ -207,7 +207,6 @@ public class Swordy2Behavior : MonoBehaviour
 			count--;
 		}
 		
-		// Column index 0 is never examined, so the leftmost column can never be chosen.
 		return 5;
 	}
 }

@@ -77,13 +77,13 @@ public class Swordy3Behavior : MonoBehaviour
 			//  Default action, move toward the player's row
 				
 				
-			if (ControllerBehavior.player[0].GetComponentInChildren<PlayerBehavior>().currentPanelIndex < mainBehavior.panelLocation) {
+			if (ControllerBehavior.player[0].GetComponentInChildren<PlayerBehavior>().currentPanelIndex / 10 < mainBehavior.panelLocation / 10) {
 				// Steps one row (10 panel numbers) toward the player only if the target panel is
 				// free.
 				if(ControllerBehavior.isOccupied (mainBehavior.panelLocation - 10, gameObject) == false){
 					Movement (mainBehavior.panelLocation - 10);
 				}
-			} else if (ControllerBehavior.player[0].GetComponentInChildren<PlayerBehavior>().currentPanelIndex > mainBehavior.panelLocation) {
+			} else if (ControllerBehavior.player[0].GetComponentInChildren<PlayerBehavior>().currentPanelIndex / 10 > mainBehavior.panelLocation / 10) {
 				if(ControllerBehavior.isOccupied (mainBehavior.panelLocation + 10, gameObject) ==false){
 					Movement (mainBehavior.panelLocation + 10);
 				}
@@ -188,7 +188,7 @@ public class Swordy3Behavior : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Scans columns 6 down to 2 for a panel where getRed is true and returns that column; returns
+	/// Scans columns 6 down to 1 for a panel where getRed is true and returns that column; returns
 	/// 5 when none is found.
 	/// </summary>
 	int PanelChecker(BattlesquareBehavior[] b, int[][] p, bool rd){
@@ -197,7 +197,7 @@ public class Swordy3Behavior : MonoBehaviour
 		int[][] searchOrder = p;
 		bool redDecider = rd;
 		//searches through every panel and saves which row is the correct one to "steal"
-		for(int i = 5; i > 0; i--){
+		for(int i = 5; i >= 0; i--){
 			
 			foreach(int j in searchOrder[i]){
 				if(panelArray[j].getRed(gameObject) == !redDecider){return count;}
@@ -205,7 +205,6 @@ public class Swordy3Behavior : MonoBehaviour
 			count--;
 		}
 		
-		// Column index 0 is never scanned, so it is never returned.
 		return 5;
 	}
 }

@@ -77,13 +77,13 @@ public class SwordyBehavior : MonoBehaviour
 			//  Default action, move toward the player's row
 				
 				
-			if (ControllerBehavior.player[0].GetComponentInChildren<PlayerBehavior>().currentPanelIndex < mainBehavior.panelLocation) {
+			if (ControllerBehavior.player[0].GetComponentInChildren<PlayerBehavior>().currentPanelIndex / 10 < mainBehavior.panelLocation / 10) {
 				// Row change toward the player (10 panel numbers) happens only when that panel is
 				// unoccupied.
 				if(ControllerBehavior.isOccupied (mainBehavior.panelLocation - 10, gameObject) == false){
 					Movement (mainBehavior.panelLocation - 10);
 				}
-			} else if (ControllerBehavior.player[0].GetComponentInChildren<PlayerBehavior>().currentPanelIndex > mainBehavior.panelLocation) {
+			} else if (ControllerBehavior.player[0].GetComponentInChildren<PlayerBehavior>().currentPanelIndex / 10 > mainBehavior.panelLocation / 10) {
 				if(ControllerBehavior.isOccupied (mainBehavior.panelLocation + 10, gameObject) ==false){
 					Movement (mainBehavior.panelLocation + 10);
 				}
@@ -187,7 +187,7 @@ public class SwordyBehavior : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Scans columns 6 down to 2 and returns the first with a panel whose getRed is true, else 5.
+	/// Scans columns 6 down to 1 and returns the first with a panel whose getRed is true, else 5.
 	/// </summary>
 	int PanelChecker(BattlesquareBehavior[] b, int[][] p, bool rd){
 		int count = 5;
@@ -195,7 +195,7 @@ public class SwordyBehavior : MonoBehaviour
 		int[][] searchOrder = p;
 		bool redDecider = rd;
 		//searches through every panel and saves which row is the correct one to "steal"
-		for(int i = 5; i > 0; i--){
+		for(int i = 5; i >= 0; i--){
 			
 			foreach(int j in searchOrder[i]){
 				if(panelArray[j].getRed(gameObject) == !redDecider){return count;}
@@ -203,7 +203,6 @@ public class SwordyBehavior : MonoBehaviour
 			count--;
 		}
 		
-		// Column index 0 is never checked or returned.
 		return 5;
 	}
 }

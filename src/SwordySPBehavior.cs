@@ -76,17 +76,17 @@ public class SwordySPBehavior : MonoBehaviour {
 		}
 		else //If you need to just move toward the players column
 		{
-			// A lower index means a row above, so moving -10 goes up one row and +10 goes down
+			// A lower row (index / 10) is above, so moving -10 goes up one row and +10 goes down
 			// one. If the target panel is occupied the enemy stays put this turn but still counts
 			// the action.
-			if(ControllerBehavior.player[0].GetComponentInChildren<PlayerBehavior>().currentPanelIndex < mainBehavior.panelLocation)//If the player is above
+			if(ControllerBehavior.player[0].GetComponentInChildren<PlayerBehavior>().currentPanelIndex / 10 < mainBehavior.panelLocation / 10)//If the player is above
 			{
 				if(!ControllerBehavior.isOccupied(mainBehavior.panelLocation - 10, gameObject))
 				{
 					Movement(mainBehavior.panelLocation - 10);
 				}
 			}
-			else if(ControllerBehavior.player[0].GetComponentInChildren<PlayerBehavior>().currentPanelIndex > mainBehavior.panelLocation)
+			else if(ControllerBehavior.player[0].GetComponentInChildren<PlayerBehavior>().currentPanelIndex / 10 > mainBehavior.panelLocation / 10)
 			{
 				if(!ControllerBehavior.isOccupied(mainBehavior.panelLocation + 10, gameObject))
 				{
@@ -212,10 +212,9 @@ public class SwordySPBehavior : MonoBehaviour {
 		BattlesquareBehavior[] battle = b;
 		int[][] panel = p;
 		bool rdz = rd;
-		// Columns are scanned from 5 down to 1, so column 0 of panelArray is never chosen by the
-		// scan. The result is the first column with a panel whose getRed matches !rd; if none is
-		// found, the result is 5.
-		for(int i = 5; i > 0; i--)
+		// Columns are scanned from 5 down to 0. The result is the first column with a panel whose
+		// getRed matches !rd; if none is found, the result is 5.
+		for(int i = 5; i >= 0; i--)
 		{
 			foreach(int j in panel[i])
 			{

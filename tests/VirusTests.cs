@@ -87,6 +87,42 @@ public class VirusTests
 		Assert.Empty(Host.errors);
 	}
 
+	[Theory]
+	[InlineData("1f", 0, 2)]
+	[InlineData("p", 1, 0)]
+	public void swordyBlockedInPlayersRowBeyondReachKeepsItsRow(string stage, int blocker, int swordy)
+	{
+		battle(stage);
+		virus(blocker).changeLocation(5);
+		virus(swordy).changeLocation(6);
+		Game.tap(KeyCode.UpArrow);
+		Game.tap(KeyCode.LeftArrow);
+		Game.frames(130);
+		Assert.Equal(6, virus(swordy).panelLocation);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void swordy2StealsThePlayersOnlyColumn()
+	{
+		PlayerBehavior p = battle("1f");
+		virus(2).changeLocation(6);
+		Game.tap(KeyCode.DownArrow);
+		Game.tap(KeyCode.LeftArrow);
+		foreach(int i in new[] { 2, 3, 12, 13, 22, 23 })
+		{
+			panel(i).setRed(false, p.gameObject);
+		}
+		for(int i = 0; i < 1500 && !panel(11).stolen && !panel(26).stolen; i++)
+		{
+			Game.frames(1);
+		}
+		Assert.True(panel(11).stolen);
+		Assert.False(panel(1).isRed || panel(11).isRed || panel(26).isRed);
+		Assert.Equal(6, virus(2).panelLocation);
+		Assert.Empty(Host.errors);
+	}
+
 	[Fact]
 	public void swordy2WideSlashHitsPlayerOnDiagonal()
 	{
