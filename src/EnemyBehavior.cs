@@ -279,10 +279,11 @@ public class EnemyBehavior : MonoBehaviour {
         float t = 0.0f;
         while (t < 1.0f)
         {
-            t += Time.deltaTime * speed;
+            float step = Mathf.Clamp(Time.deltaTime * speed, 0, 1.0f - t);
+            t += step;
             // Moves 2 units over the slide in total, since t and the distance advance by the same
-            // deltaTime*speed per frame.
-            transform.Translate(loc * Time.deltaTime * speed, ControllerBehavior.onScreen.transform);
+            // step per frame and t stops at 1.
+            transform.Translate(loc * step, ControllerBehavior.onScreen.transform);
             yield return new WaitForSeconds(0);
         }                
     }    
@@ -298,13 +299,12 @@ public class EnemyBehavior : MonoBehaviour {
     
     public void setEmpty(){   
         int k = 0;     
-        // k counts only renderers without a particle system, so listz indexes line up only if
-        // particle renderers come after the others in hierarchy order.
+        // k counts every renderer, as Awake did, so particle renderers keep their own entries.
         foreach(Renderer r in GetComponentsInChildren<Renderer>()){
             if(r.gameObject.particleSystem == null){
                 r.materials = listz[k].ToArray();   
-                k++;
             }
+            k++;
         }         
     }
 

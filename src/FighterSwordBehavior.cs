@@ -9,6 +9,7 @@ public class FighterSwordBehavior : MonoBehaviour {
 
 	public int damage;
 	bool fullExtent = false;
+	bool twoAhead = false;
 	
 	GameObject parent;
 	
@@ -91,6 +92,7 @@ public class FighterSwordBehavior : MonoBehaviour {
 				fullExtent = true;
 			}
 		}
+		twoAhead = fullExtent;
 		StartCoroutine(timedDestroy());
 	}
 	
@@ -140,15 +142,18 @@ public class FighterSwordBehavior : MonoBehaviour {
 	
 	public void destroy()
 	{
-		// Clearing follows the same panels that spawn marked, using fullExtent to know whether the
-		// panels ahead were set.
+		// Clearing follows the same panels that spawn marked, using fullExtent and twoAhead to know
+		// whether the panels ahead were set.
 		applyDmg(currentPanel, false);
 		if(direction == 0)
 		{
 			if(fullExtent && fullExtent)
 			{
 				applyDmg(currentPanel - 1, false);
-				applyDmg(currentPanel - 2, false);
+				if(twoAhead)
+				{
+					applyDmg(currentPanel - 2, false);
+				}
 			}
 		}
 		else
@@ -156,7 +161,10 @@ public class FighterSwordBehavior : MonoBehaviour {
 			if(fullExtent)
 			{
 				applyDmg(currentPanel + 1, false);
-				applyDmg(currentPanel + 2, false);
+				if(twoAhead)
+				{
+					applyDmg(currentPanel + 2, false);
+				}
 			}
 		}
 		Destroy(gameObject);

@@ -144,8 +144,8 @@ public class Spooky1Behavior : MonoBehaviour
         yield return new WaitForSeconds(2.0f);
         mainBehavior.isInvisible = false;
         mainBehavior.counterable = true;
-        // Panel array index is location minus one, so index player+1 is the panel at location
-        // player+2, one behind the player.
+        // Panels are indexed by location, so player+1 is the panel just behind the player; the
+        // strike lands on panelLocation - 1, the player's panel.
         transform.position = ControllerBehavior.panels[ControllerBehavior.player[0].GetComponentInChildren<PlayerBehavior>().currentPanelIndex + 1].transform.position;
         mainBehavior.panelLocation = ControllerBehavior.player[0].GetComponentInChildren<PlayerBehavior>().currentPanelIndex + 1;
         animation.Play("Attack");

@@ -8,7 +8,7 @@ using System.Collections;
 public class protoshieldBehavior : MonoBehaviour {
 
 	private EnemyBehavior parent;
-	private bool extension;
+	private int extension;
 	private int extensions, maxExtensions = 3;
 	private Texture[] images = new Texture[6];
 
@@ -40,7 +40,7 @@ public class protoshieldBehavior : MonoBehaviour {
 	public void extend() {
 		if (extensions < maxExtensions) {
 			++extensions;
-			extension = true;
+			++extension;
 		}
 	}
 	
@@ -60,11 +60,11 @@ public class protoshieldBehavior : MonoBehaviour {
 		}
 		parent.invul = true;
 		yield return new WaitForSeconds(0.8f);
-		// extension is cleared before each wait, so an extend call made during the wait adds one
-		// more wait.
-		while (extension) {
+		// Each pending extend call is used up by one more wait, so calls made during a wait add
+		// their waits too.
+		while (extension > 0) {
 
-			extension = false;
+			--extension;
 			yield return new WaitForSeconds(0.8f);
 		}
 		index = 0;
