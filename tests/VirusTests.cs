@@ -87,6 +87,42 @@ public class VirusTests
 		Assert.Empty(Host.errors);
 	}
 
+	[Theory]
+	[InlineData("1f", 0, 2)]
+	[InlineData("p", 1, 0)]
+	public void swordyBlockedInPlayersRowBeyondReachKeepsItsRow(string stage, int blocker, int swordy)
+	{
+		battle(stage);
+		virus(blocker).changeLocation(5);
+		virus(swordy).changeLocation(6);
+		Game.tap(KeyCode.UpArrow);
+		Game.tap(KeyCode.LeftArrow);
+		Game.frames(130);
+		Assert.Equal(6, virus(swordy).panelLocation);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void swordy2StealsThePlayersOnlyColumn()
+	{
+		PlayerBehavior p = battle("1f");
+		virus(2).changeLocation(6);
+		Game.tap(KeyCode.DownArrow);
+		Game.tap(KeyCode.LeftArrow);
+		foreach(int i in new[] { 2, 3, 12, 13, 22, 23 })
+		{
+			panel(i).setRed(false, p.gameObject);
+		}
+		for(int i = 0; i < 1500 && !panel(11).stolen && !panel(26).stolen; i++)
+		{
+			Game.frames(1);
+		}
+		Assert.True(panel(11).stolen);
+		Assert.False(panel(1).isRed || panel(11).isRed || panel(26).isRed);
+		Assert.Equal(6, virus(2).panelLocation);
+		Assert.Empty(Host.errors);
+	}
+
 	[Fact]
 	public void swordy2WideSlashHitsPlayerOnDiagonal()
 	{
@@ -289,6 +325,8 @@ public class VirusTests
 		PlayerBehavior p = battle("debug");
 		ArrowBehavior a = part<ArrowBehavior>("Arrow");
 		a.spawn(14, 10, 0, 1);
+		Game.frames(7);
+		Assert.True(panel(13).isRedStun && panel(13).isYellow && panel(13).damageValueRed == 10);
 		Game.frames(20);
 		Assert.Equal(90, p.HP);
 		Assert.True(a == null);
@@ -307,6 +345,8 @@ public class VirusTests
 		PlayerBehavior p = battle("debug");
 		elecringBehavior r = part<elecringBehavior>("elecring");
 		r.spawn(14, 10, 0, 1);
+		Game.frames(7);
+		Assert.True(panel(13).isRedStun && panel(13).isYellow && panel(13).damageValueRed == 10);
 		bool passed = false;
 		for(int i = 0; i < 40; i++)
 		{
@@ -315,6 +355,7 @@ public class VirusTests
 		}
 		Assert.True(passed);
 		Assert.True(r == null);
+		Assert.False(panel(11).isRedStun || panel(11).isYellow);
 		Assert.Equal(90, p.HP);
 		Game.tap(KeyCode.UpArrow);
 		Assert.Equal(12, p.currentPanelIndex);
@@ -335,6 +376,21 @@ public class VirusTests
 		Game.frames(180);
 		Assert.True(f == null);
 		Assert.False(panel(12).isYellow);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void fireRingLeavesNoFireOnItsPanelOnceGone()
+	{
+		PlayerBehavior p = battle("debug");
+		FireRingBehavior f = part<FireRingBehavior>("FireRing");
+		f.setup(11, 10);
+		Game.frames(242);
+		Assert.True(f == null);
+		Game.tap(KeyCode.LeftArrow);
+		Game.frames(2);
+		Assert.Equal(11, p.currentPanelIndex);
+		Assert.Equal(100, p.HP);
 		Assert.Empty(Host.errors);
 	}
 
