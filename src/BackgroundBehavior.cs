@@ -48,7 +48,7 @@ public class BackgroundBehavior : MonoBehaviour {
 	void Start() {
 		dim = (Material)Resources.Load ("Materials/dim");
 		// Texture tiling matches the object's scale so one texture unit covers one world unit.
-		GetComponentInChildren<Renderer>().material.mainTexture = (Texture2D)image[0];
+		GetComponentInChildren<Renderer>().material.mainTexture = image[0];
 		Vector2 textureScale = renderer.material.mainTextureScale;
 		textureScale.x = transform.localScale.x;
 		textureScale.y = transform.localScale.y;
@@ -75,7 +75,7 @@ public class BackgroundBehavior : MonoBehaviour {
 			if (currentFrame > image.Length-1) {
 				currentFrame = 0;
 			}
-			GetComponentInChildren<Renderer>().materials[0].mainTexture = (Texture2D)image[currentFrame];
+			GetComponentInChildren<Renderer>().materials[0].mainTexture = image[currentFrame];
 		}
 		// Scrolls diagonally by the accumulated offset each frame.
 		GetComponentInChildren<Renderer> ().materials [0].mainTextureOffset = new Vector2 (-offset, offset);

@@ -41,7 +41,7 @@ public class ChipLifeswordBehavior : MonoBehaviour, Chip {
 		GameObject lifesword = this.InstantiateLayered(Resources.Load<GameObject>("Prefabs/Attacks/lifeSword"));
 		lifesword.GetComponent<LifeSwordBehavior>().setParent(this.gameObject);
 		// Targets the panel one ahead of the player; the final 1 is passed to spawn as is.
-		lifesword.GetComponent<LifeSwordBehavior>().spawn((int)(player.GetComponentInChildren<PlayerBehavior>().currentPanelIndex) + 1, mainChipBehavior.calculateDamage(400), 1);
+		lifesword.GetComponent<LifeSwordBehavior>().spawn(player.GetComponentInChildren<PlayerBehavior>().currentPanelIndex + 1, mainChipBehavior.calculateDamage(400), 1);
 		yield return new WaitForSeconds(waitTime * 0.4f);
 		lifesword.GetComponent<LifeSwordBehavior>().destroy();
 	}

@@ -42,7 +42,7 @@ public class ChipLongswordBehavior : MonoBehaviour, Chip {
 		GameObject longsword = this.InstantiateLayered(Resources.Load<GameObject>("Prefabs/Attacks/longSword"));
 		longsword.GetComponent<LongswordBehaviour>().setParent(this.gameObject);
 		// Aims at the panel one ahead of the player's current panel.
-		longsword.GetComponent<LongswordBehaviour>().spawn((int)(player.GetComponentInChildren<PlayerBehavior>().currentPanelIndex) + 1, mainChipBehavior.calculateDamage(80), 1);
+		longsword.GetComponent<LongswordBehaviour>().spawn(player.GetComponentInChildren<PlayerBehavior>().currentPanelIndex + 1, mainChipBehavior.calculateDamage(80), 1);
 		yield return new WaitForSeconds(waitTime * 0.4f);
 		longsword.GetComponent<LongswordBehaviour>().destroy();
 	}

@@ -43,7 +43,7 @@ public class ChipShockwaveBehavior : MonoBehaviour, Chip {
 		yield return new WaitForSeconds(waitTime * 0.6f);
 		shockwave = this.InstantiateLayered(Resources.Load<GameObject>("Prefabs/Attacks/shockwave"));
 		// Starts one panel ahead; the trailing 1 and 35 are passed to spawn unchanged.
-		shockwave.GetComponent<ShockwaveBehaviour>().spawn((int)(player.GetComponentInChildren<PlayerBehavior>().currentPanelIndex) + 1, mainChipBehavior.calculateDamage(60), 1, 35);
+		shockwave.GetComponent<ShockwaveBehaviour>().spawn(player.GetComponentInChildren<PlayerBehavior>().currentPanelIndex + 1, mainChipBehavior.calculateDamage(60), 1, 35);
 		yield return new WaitForSeconds(waitTime * 0.4f);
 		pick.GetComponent<pickBehavior>().destroy();
 	}

@@ -40,7 +40,7 @@ public class ChipSwordBehavior : MonoBehaviour, Chip {
 		GameObject sword = this.InstantiateLayered(Resources.Load<GameObject>("Prefabs/Attacks/Sword"));
 		sword.GetComponent<swordBehavior>().setParent(this.gameObject);
 		// Hits the panel one ahead of the player's current panel.
-		sword.GetComponent<swordBehavior>().spawn((int)(player.GetComponentInChildren<PlayerBehavior>().currentPanelIndex) + 1, mainChipBehavior.calculateDamage(80), 1);
+		sword.GetComponent<swordBehavior>().spawn(player.GetComponentInChildren<PlayerBehavior>().currentPanelIndex + 1, mainChipBehavior.calculateDamage(80), 1);
 		yield return new WaitForSeconds(waitTime * 0.4f);
 		sword.GetComponent<swordBehavior>().destroy();
 	}

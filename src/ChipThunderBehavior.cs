@@ -30,6 +30,6 @@ public class ChipThunderBehavior : MonoBehaviour, Chip {
 		player.GetComponent<PlayerBehavior>().WaitForShootingAnimation(player.animation["ChipShoot"].length);
 		GameObject thunder = this.InstantiateLayered(Resources.Load<GameObject>("Prefabs/Attacks/thunderBall"));
 		// The ball starts one panel ahead.
-		thunder.GetComponent<thunderBehavior>().spawn((int)(player.GetComponent<PlayerBehavior>().currentPanelIndex) + 1, mainChipBehavior.calculateDamage(40), 1, 1f, player);
+		thunder.GetComponent<thunderBehavior>().spawn(player.GetComponent<PlayerBehavior>().currentPanelIndex + 1, mainChipBehavior.calculateDamage(40), 1, 1f, player);
 	}
 }

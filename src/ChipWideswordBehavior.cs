@@ -40,7 +40,7 @@ public class ChipWideswordBehavior : MonoBehaviour, Chip {
 		GameObject widesword = this.InstantiateLayered(Resources.Load<GameObject>("Prefabs/Attacks/wideSword"));
 		widesword.GetComponent<WideswordBehaviour>().setParent(this.gameObject);
 		// Spawned from the panel one ahead of the player.
-		widesword.GetComponent<WideswordBehaviour>().spawn((int)(player.GetComponentInChildren<PlayerBehavior>().currentPanelIndex) + 1, mainChipBehavior.calculateDamage(80), 1);
+		widesword.GetComponent<WideswordBehaviour>().spawn(player.GetComponentInChildren<PlayerBehavior>().currentPanelIndex + 1, mainChipBehavior.calculateDamage(80), 1);
 		yield return new WaitForSeconds(waitTime * 0.4f);
 		widesword.GetComponent<WideswordBehaviour>().destroy();
 	}

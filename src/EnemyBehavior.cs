@@ -75,9 +75,9 @@ public class EnemyBehavior : MonoBehaviour {
     }
 
     private void calculateRow(){
-        // Panels are numbered row*10 + column, so 23 gives row 2. The division is integer division
-        // before the cast, so FloorToInt changes nothing.
-        row = Mathf.FloorToInt((float)(panelLocation / 10));
+        // Panels are numbered row*10 + column, so 23 gives row 2. The division is integer division,
+        // so FloorToInt changes nothing.
+        row = Mathf.FloorToInt(panelLocation / 10);
     }
 
     private void addToArrays(){

@@ -788,14 +788,14 @@ public class GUIBehavior : MonoBehaviour
 						chipsToSend[x+2].GetComponent<ChipBehavior>().getName() == "Longsword") {
 						 // The combined chip is created on the current player's layer so it
 						 // matches the character that receives it.
-						 chipsToSend[x] = (GameObject)this.InstantiateLayered(Resources.Load<GameObject>("Prefabs/Chips/ChipLifesword"), players[currentPlayer].gameObject.layer);
+						 chipsToSend[x] = this.InstantiateLayered(Resources.Load<GameObject>("Prefabs/Chips/ChipLifesword"), players[currentPlayer].gameObject.layer);
 						 chipsToSend.RemoveAt(x + 1);
 						 chipsToSend.RemoveAt(x + 1);
 						 break;
 					} else if (chipsToSend[x].GetComponent<ChipBehavior>().getName() == "Cannon" &&
 					chipsToSend[x].GetComponent<ChipBehavior>().getCode() == 'A' && chipsToSend[x+1].GetComponent<ChipBehavior>().getCode() == 'B' &&
 					(chipsToSend[x+2].GetComponent<ChipBehavior>().getCode() == 'C' || chipsToSend[x+2].GetComponent<ChipBehavior>().getCode() == '*')) {
-						chipsToSend[x] = (GameObject)this.InstantiateLayered(Resources.Load<GameObject>("Prefabs/Chips/ChipGigaCannon1"), players[currentPlayer].gameObject.layer);
+						chipsToSend[x] = this.InstantiateLayered(Resources.Load<GameObject>("Prefabs/Chips/ChipGigaCannon1"), players[currentPlayer].gameObject.layer);
 						 chipsToSend.RemoveAt(x + 1);
 						 chipsToSend.RemoveAt(x + 1);
 						 break;

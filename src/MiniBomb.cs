@@ -18,7 +18,7 @@ public class MiniBomb : MonoBehaviour {
 		// Nothing here destroys the bomb, so this fires on every frame after landing and spawns a
 		// new explosion each time.
 		if(gameObject.GetComponent<tossedObjectBehavior>().landed == true){			
-			GameObject exp = InstantiateExtension.InstantiateLayered(this,Resources.Load<GameObject>("Prefabs/Effects/explosion")) as GameObject;
+			GameObject exp = InstantiateExtension.InstantiateLayered(this,Resources.Load<GameObject>("Prefabs/Effects/explosion"));
 			exp.GetComponent<ExplosionBehavior>().Setup(gameObject.GetComponent<tossedObjectBehavior>().landingPanel,false);
 			// The explosion keeps its x and z but is forced to y = -10 whatever the layered
 			// instantiate gave it.

@@ -147,7 +147,7 @@ public class RollChipBehavior : MonoBehaviour {
 	IEnumerator move (float waitTime, int moveTo)
 	{
 		warpInvis ();
-		warpEffect = InstantiateExtension.InstantiateLayered(this,Resources.Load<GameObject>("Prefabs/Effects/warping")) as GameObject;
+		warpEffect = InstantiateExtension.InstantiateLayered(this,Resources.Load<GameObject>("Prefabs/Effects/warping"));
 		warpEffect.GetComponent<WarpBehavior>().spawn(waitTime, panelLocation, panelLocation, null);
 		changeLocation (moveTo);
 		// Stays hidden for twice the warp time, for example 0.13 gives 0.26 s, then restores

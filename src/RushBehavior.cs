@@ -82,7 +82,7 @@ public class RushBehavior : MonoBehaviour {
 
 	void hitFX(){
 		if(ControllerBehavior.panels[target].GetComponentInChildren<BattlesquareBehavior>().isOccupied){
-			GameObject g = InstantiateExtension.InstantiateLayered(this,Resources.Load<GameObject>("Prefabs/Effects/HitEffect")) as GameObject;
+			GameObject g = InstantiateExtension.InstantiateLayered(this,Resources.Load<GameObject>("Prefabs/Effects/HitEffect"));
 			g.GetComponentInChildren<HitEffectBehavior>().Setup(ControllerBehavior.panels[target],target);
 		}
 	}
@@ -97,7 +97,7 @@ public class RushBehavior : MonoBehaviour {
 	IEnumerator move (float waitTime, int moveTo)
 	{
 		warpInvis ();
-		warpEffect = InstantiateExtension.InstantiateLayered(this,Resources.Load<GameObject>("Prefabs/Effects/warping")) as GameObject;
+		warpEffect = InstantiateExtension.InstantiateLayered(this,Resources.Load<GameObject>("Prefabs/Effects/warping"));
 		// The warp effect is spawned at the old panel before changeLocation moves the helper.
 		warpEffect.GetComponent<WarpBehavior>().spawn(waitTime, panelLocation, panelLocation, null);		changeLocation (moveTo);
 		yield return new WaitForSeconds (waitTime * 2);

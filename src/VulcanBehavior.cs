@@ -74,11 +74,11 @@ public class VulcanBehavior : MonoBehaviour {
 		// The same damage marker prefab is used either way. The extra true flag is passed only
 		// when the target is invulnerable.
 		if(!parent.GetComponentInChildren<PlayerBehavior>().getInvulnerableFromEnemy(target)){
-			GameObject attack = InstantiateExtension.InstantiateLayered(this,Resources.Load<GameObject>("Prefabs/Attacks/dmg")) as GameObject;
+			GameObject attack = InstantiateExtension.InstantiateLayered(this,Resources.Load<GameObject>("Prefabs/Attacks/dmg"));
 			attack.GetComponent<BustershotBehavior>().spawn(enemyLoc);
 		}
 		else{
-			GameObject attack = InstantiateExtension.InstantiateLayered(this,Resources.Load<GameObject>("Prefabs/Attacks/dmg")) as GameObject;
+			GameObject attack = InstantiateExtension.InstantiateLayered(this,Resources.Load<GameObject>("Prefabs/Attacks/dmg"));
 			attack.GetComponent<BustershotBehavior>().spawn(enemyLoc,true);
 		}
 	}
