@@ -76,11 +76,8 @@ public class ChipAreaStealBehavior : MonoBehaviour, Chip {
 	/// Returns the position in the array of the first column with a panel not on side rd, or 5 when
 	/// every panel is on that side.
 	/// </summary>
-	public int panelChecker(BattlesquareBehavior[] b, int[][] p, bool rd) {
+	public int panelChecker(BattlesquareBehavior[] stealable, int[][] panelArray, bool Red) {
 			int check = 0;
-		BattlesquareBehavior[] stealable = b;
-		int[][] panelArray = p;
-		bool Red = rd;
 			foreach(int[] row in panelArray) {
 				foreach(int v in row) {
 					if(stealable[v].getRed(this.gameObject) != Red) {

@@ -19,8 +19,7 @@ public class Enemy
 		{
             foreach (Material m in renderer.materials) 
 			{
-                Color newColor = new Color(1f, 1f, 1f, 0f);
-                m.color = newColor;
+                m.color = new Color(1f, 1f, 1f, 0f);
             }
         }
 	}
@@ -306,8 +305,7 @@ public class ControllerBehavior : MonoBehaviour
 		{
             foreach (Material m in r.materials) 
 			{
-                Color newColor = new Color(1f, 1f, 1f, Mathf.Lerp(0f, 1f, t));
-                m.color = newColor;
+                m.color = new Color(1f, 1f, 1f, Mathf.Lerp(0f, 1f, t));
             }
             yield return null;
             // Dividing by 0.7 makes the fade take about 0.7 seconds whatever the frame rate.

@@ -147,7 +147,7 @@ public class FighterSwordBehavior : MonoBehaviour {
 		applyDmg(currentPanel, false);
 		if(direction == 0)
 		{
-			if(fullExtent && fullExtent)
+			if(fullExtent)
 			{
 				applyDmg(currentPanel - 1, false);
 				if(twoAhead)

@@ -248,7 +248,6 @@ public class FolderEditBehavior : MonoBehaviour {
 	
 	private void drawFolder(){
 		int a = 0;
-		a = 0;
 		foreach(Texture f in folderImages){
 			// Tile x = 175*(a − scroll) + 7, so tiles scrolled off to the left get negative x. The
 			// chip code is drawn 130 px into its tile.

@@ -25,8 +25,7 @@ public class FolderSaveLoad
 			{
 				BinaryFormatter bFormatter = new BinaryFormatter();
 				bFormatter.Binder = new SaveDataBinder();
-				Folders theFolder = (Folders)bFormatter.Deserialize(stream);
-				return theFolder;
+				return (Folders)bFormatter.Deserialize(stream);
 			}
 		}
 		else
@@ -78,8 +77,7 @@ public class FolderSaveLoad
 			{
 				BinaryFormatter bFormatter = new BinaryFormatter();
 				bFormatter.Binder = new SaveDataBinder();
-				Folders theFolder = (Folders)bFormatter.Deserialize(stream);
-				return theFolder;
+				return (Folders)bFormatter.Deserialize(stream);
 			}
 		}
 		else

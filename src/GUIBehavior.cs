@@ -672,12 +672,11 @@ public class GUIBehavior : MonoBehaviour
 	/// </summary>
 	public void PlayClip(string clipName)
     {
-		AudioSource[] audioClips = GetComponentsInChildren<AudioSource>();
-		foreach(AudioSource audioClip in audioClips)
+		foreach(AudioSource source in GetComponentsInChildren<AudioSource>())
 		{
-			if(clipName == audioClip.clip.name)
+			if(clipName == source.clip.name)
 			{
-				audioClip.Play();
+				source.Play();
 			}
 		}
     }

@@ -32,8 +32,7 @@ public class LevelLoader{
 	public static Level LoadLevel(string path){
 		using (Stream stream = File.Open ("Levels/" + path, FileMode.Open)) {
 			BinaryFormatter bFormatter = new BinaryFormatter ();
-			Level l =(Level) bFormatter.Deserialize (stream);
-			return l;
+			return (Level) bFormatter.Deserialize (stream);
 		}
 	}
 }

@@ -408,9 +408,7 @@ public class LevelSelectController : MonoBehaviour {
             }
             GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), white);
             // Reset the GUI tint so later OnGUI draws are not faded.
-            Color emptyColor = new Color(1,1,1,1);
-            GUI.color = emptyColor;
-            GUI.color = emptyColor;
+            GUI.color = new Color(1,1,1,1);
         }
     }
 

@@ -135,7 +135,7 @@ public class LongswordBehaviour : MonoBehaviour {
 		applyDmg(currentPanel, false);
 		if(direction == 0)
 		{
-			if(fullExtent && fullExtent)
+			if(fullExtent)
 			{
 				applyDmg(currentPanel - 1, false);
 			}

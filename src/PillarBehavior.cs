@@ -57,8 +57,7 @@ public class PillarBehavior : MonoBehaviour {
     /// </summary>
     private void applyColor()
     {
-        Texture texture = null;
-        texture = (Texture)Resources.Load("Textures/Menu/LevelSelect/middle gray");
+        Texture texture = (Texture)Resources.Load("Textures/Menu/LevelSelect/middle gray");
         if (accessible)
         {
             texture = (Texture)Resources.Load("Textures/Menu/LevelSelect/middle blue");

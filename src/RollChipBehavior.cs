@@ -138,8 +138,7 @@ public class RollChipBehavior : MonoBehaviour {
 			return enemy.GetComponentInChildren<EnemyBehavior>().panelLocation;
 		}
 		else if(enemy.layer == 9){
-			int g = BattlesquareBehavior.calculateMirroredPanel(enemy.GetComponentInChildren<PlayerBehavior>().currentPanelIndex);
-			return g;
+			return BattlesquareBehavior.calculateMirroredPanel(enemy.GetComponentInChildren<PlayerBehavior>().currentPanelIndex);
 		}
 		return enemy.GetComponentInChildren<PlayerBehavior>().currentPanelIndex;
 	}

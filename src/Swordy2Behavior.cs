@@ -193,11 +193,8 @@ public class Swordy2Behavior : MonoBehaviour
 	/// Scans columns 6 down to 1 and returns the first holding a panel whose getRed is true; if
 	/// none, 5 is returned.
 	/// </summary>
-	int PanelChecker(BattlesquareBehavior[] b, int[][] p, bool rd){
+	int PanelChecker(BattlesquareBehavior[] panelArray, int[][] searchOrder, bool redDecider){
 		int count = 5;
-		BattlesquareBehavior[] panelArray = b;
-		int[][] searchOrder = p;
-		bool redDecider = rd;
 		//searches through every panel and saves which row is the correct one to "steal"
 		for(int i = 5; i >= 0; i--){
 			

@@ -191,11 +191,8 @@ public class Swordy3Behavior : MonoBehaviour
 	/// Scans columns 6 down to 1 for a panel where getRed is true and returns that column; returns
 	/// 5 when none is found.
 	/// </summary>
-	int PanelChecker(BattlesquareBehavior[] b, int[][] p, bool rd){
+	int PanelChecker(BattlesquareBehavior[] panelArray, int[][] searchOrder, bool redDecider){
 		int count = 5;
-		BattlesquareBehavior[] panelArray = b;
-		int[][] searchOrder = p;
-		bool redDecider = rd;
 		//searches through every panel and saves which row is the correct one to "steal"
 		for(int i = 5; i >= 0; i--){
 			

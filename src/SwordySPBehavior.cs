@@ -206,24 +206,21 @@ public class SwordySPBehavior : MonoBehaviour {
 	
 	
 	//Looks through panels see where the closest opponent panel lies
-	private int PanelChecker(BattlesquareBehavior[] b, int[][] p, bool rd)
+	private int PanelChecker(BattlesquareBehavior[] panelArray, int[][] searchOrder, bool redDecider)
 	{
-		int start = 5;
-		BattlesquareBehavior[] battle = b;
-		int[][] panel = p;
-		bool rdz = rd;
+		int count = 5;
 		// Columns are scanned from 5 down to 0. The result is the first column with a panel whose
-		// getRed matches !rd; if none is found, the result is 5.
+		// getRed matches !redDecider; if none is found, the result is 5.
 		for(int i = 5; i >= 0; i--)
 		{
-			foreach(int j in panel[i])
+			foreach(int j in searchOrder[i])
 			{
-				if(battle[j].getRed(gameObject) == !rdz)
+				if(panelArray[j].getRed(gameObject) == !redDecider)
 				{
-					return start;
+					return count;
 				}
 			}
-			start--;
+			count--;
 		}
 		return 5;
 	}

@@ -56,10 +56,8 @@ public class VulcanBehavior : MonoBehaviour {
 		// Hits every enemy returned for the player's row. A null or empty list does nothing.
 		List<GameObject> enemies = parent.GetComponent<PlayerBehavior>().checkIfEnemyMultiples();
 		if(enemies!=null && enemies.Count>0){
-			int count=0;
 			foreach(GameObject g in enemies){
 				applyDamage(parent.GetComponentInChildren<PlayerBehavior>().getLocationFromEnemy(g), g);
-				count++;
 			}
 		}
 	}

@@ -123,8 +123,7 @@ public class thunderBehavior : MonoBehaviour {
 		} else {
 			// Players on layer 9 are reported with their panel index mirrored.
 			if (enemy.layer == 9) {
-				int panelMirrored = BattlesquareBehavior.calculateMirroredPanel (enemy.GetComponentInChildren<PlayerBehavior> ().currentPanelIndex);
-				return panelMirrored;
+				return BattlesquareBehavior.calculateMirroredPanel (enemy.GetComponentInChildren<PlayerBehavior> ().currentPanelIndex);
 			}
 			return enemy.GetComponentInChildren<PlayerBehavior> ().currentPanelIndex;
 		}
