@@ -240,20 +240,20 @@ public class LevelSelectController : MonoBehaviour {
         if (StateManager.selectedLevel == 0)
         {
             levels.Clear();
-            levels.Add(new Stage("s", 0, 0, true, 0, "ACDC Area"));
-            levels.Add(new Stage("1a", 1, 0, false, 1, "ACDC Area"));
-            levels.Add(new Stage("1b", 2, 0, false, 1, "ACDC Area"));
-            levels.Add(new Stage("1c", 3, 0, false, 1, "ACDC Area"));
-            levels.Add(new Stage("1d", 1, 1, false, 2, "ACDC Area"));
-            levels.Add(new Stage("debug", 2, 1, false, 4, "ACDC Area"));
-            levels.Add(new Stage("1f", 3, 1, false, 1, "ACDC Area"));
-            levels.Add(new Stage("f", 4, 0, false, 5, "Oven"));
-            levels.Add(new Stage("2a", 5, 0, false, 1, "Oven"));
-            levels.Add(new Stage("2b", 6, 0, false, 1, "Oven"));
-            levels.Add(new Stage("2c", 6, 1, false, 1, "Oven"));
+            levels.Add(new Stage("s", 0, 0, true, Stage.START, "ACDC Area"));
+            levels.Add(new Stage("1a", 1, 0, false, Stage.NORMAL, "ACDC Area"));
+            levels.Add(new Stage("1b", 2, 0, false, Stage.NORMAL, "ACDC Area"));
+            levels.Add(new Stage("1c", 3, 0, false, Stage.NORMAL, "ACDC Area"));
+            levels.Add(new Stage("1d", 1, 1, false, Stage.CUSTOM, "ACDC Area"));
+            levels.Add(new Stage("debug", 2, 1, false, Stage.KEY, "ACDC Area"));
+            levels.Add(new Stage("1f", 3, 1, false, Stage.NORMAL, "ACDC Area"));
+            levels.Add(new Stage("f", 4, 0, false, Stage.FINAL, "Oven"));
+            levels.Add(new Stage("2a", 5, 0, false, Stage.NORMAL, "Oven"));
+            levels.Add(new Stage("2b", 6, 0, false, Stage.NORMAL, "Oven"));
+            levels.Add(new Stage("2c", 6, 1, false, Stage.NORMAL, "Oven"));
             // Stage name is also the key for save data, LevelLoader and screenshot files, so
             // renaming one breaks all three lookups.
-            levels.Add(new Stage("p", 7, 0, false, 5, "Oven"));		// Note that the names of the stages and the names of the files MUST MATCH
+            levels.Add(new Stage("p", 7, 0, false, Stage.FINAL, "Oven"));		// Note that the names of the stages and the names of the files MUST MATCH
             currentX = levels[0].getX();
             currentY = levels[0].getY();
         }
