@@ -405,14 +405,13 @@ public class ControllerBehavior : MonoBehaviour
 	void OnGUI()
 	{
 		
-		int count = 0;
-		// count is the index of the player being checked. If player 1 (index 0) is at 0 HP, player
-		// 2 wins, and the other way round.
+		int playerIndex = 0;
+		// If player 1 (index 0) is at 0 HP, player 2 wins, and the other way round.
 		foreach(GameObject g in player)
 		{
 			if(g.GetComponentInChildren<PlayerBehavior>().HP<=0 && multi && !multiover)
 			{
-				if(count==0)
+				if(playerIndex==0)
 				{
 					wintext="Player 2 wins!";
 				}
@@ -426,7 +425,7 @@ public class ControllerBehavior : MonoBehaviour
 				StartCoroutine(nextBattle());				
 			}
 			
-			count++;
+			playerIndex++;
 		}
 		
 		if(multiover)
@@ -533,12 +532,12 @@ public class ControllerBehavior : MonoBehaviour
 	
 	public static List<int> possibleTargets(GameObject user)
 	{
-		List<int> list = new List<int>();
+		List<int> targets = new List<int>();
 		foreach(GameObject e in enemies)
 		{
 			if(e.gameObject.layer!=user.layer)
 			{
-				list.Add(e.GetComponentInChildren<EnemyBehavior>().panelLocation);
+				targets.Add(e.GetComponentInChildren<EnemyBehavior>().panelLocation);
 			}
 		}
 		
@@ -546,11 +545,11 @@ public class ControllerBehavior : MonoBehaviour
 		{
 			if(p.gameObject.layer!=user.layer)
 			{
-				list.Add(p.GetComponentInChildren<PlayerBehavior>().currentPanelIndex);
+				targets.Add(p.GetComponentInChildren<PlayerBehavior>().currentPanelIndex);
 			}
 		}
 		
-		return list;
+		return targets;
 	}
 	
 	private void isOver()

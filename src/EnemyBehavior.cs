@@ -15,7 +15,7 @@ public class EnemyBehavior : MonoBehaviour {
     /// One material list per child renderer, captured in Awake, in GetComponentsInChildren order;
     /// setEmpty restores from these by index.
     /// </summary>
-    private List<List<Material>> listz = new List<List<Material>>();
+    private List<List<Material>> savedMaterials = new List<List<Material>>();
     private Material yellowMat;
     private Material whiteMat;
     private Texture2D yellowTex;
@@ -48,9 +48,9 @@ public class EnemyBehavior : MonoBehaviour {
         // object from its first frame.
         int k = 0;
         foreach(Renderer r in GetComponentsInChildren<Renderer>()){
-            listz.Add(new List<Material>());
+            savedMaterials.Add(new List<Material>());
             foreach(Material m in r.materials)
-                listz[k].Add(m);
+                savedMaterials[k].Add(m);
             k++;
         }        
     }
@@ -302,7 +302,7 @@ public class EnemyBehavior : MonoBehaviour {
         // k counts every renderer, as Awake did, so particle renderers keep their own entries.
         foreach(Renderer r in GetComponentsInChildren<Renderer>()){
             if(r.gameObject.particleSystem == null){
-                r.materials = listz[k].ToArray();   
+                r.materials = savedMaterials[k].ToArray();   
             }
             k++;
         }         

@@ -216,23 +216,23 @@ public class GUIBehavior : MonoBehaviour
 				{
 					// Demo mode counts battles and loads the next stage by count. Counts of 2 and
 					// above all load the same stage.
-					GameObject input = Instantiate(Resources.Load<GameObject>("Prefabs/Other/LevelData")) as GameObject;
+					GameObject levelData = Instantiate(Resources.Load<GameObject>("Prefabs/Other/LevelData")) as GameObject;
 					DataAccess.battleCounter++;
 					print(DataAccess.battleCounter);
 					
 					if(DataAccess.battleCounter == 1)
 					{
-						input.GetComponentInChildren<PersistentLevelData>().setStage("bunnytest3");
+						levelData.GetComponentInChildren<PersistentLevelData>().setStage("bunnytest3");
 					}
 					else if(DataAccess.battleCounter == 2)
 					{
-						input.GetComponentInChildren<PersistentLevelData>().setStage("f");
+						levelData.GetComponentInChildren<PersistentLevelData>().setStage("f");
 					}
 					else {
-						input.GetComponentInChildren<PersistentLevelData>().setStage("f");
+						levelData.GetComponentInChildren<PersistentLevelData>().setStage("f");
 					}
 					
-					print(input.GetComponentInChildren<PersistentLevelData>().getStage());
+					print(levelData.GetComponentInChildren<PersistentLevelData>().getStage());
 					Application.LoadLevel("BattleScene");
 				}
 				if(!ControllerBehavior.demo)
@@ -381,15 +381,15 @@ public class GUIBehavior : MonoBehaviour
 	void resultsInfo() {
 		string[] resultsVariables = gameObject.GetComponent<ControllerBehavior>().results();
 		ControllerBehavior.drawText(ControllerBehavior.PlayerHPDefault, 4, resultsVariables[0], new Vector2(Screen.width/2 - centerMessage.width/2 + 393, Screen.height/2 - centerMessage.height/2 + 115));
-		int var; 
+		int rankX; 
 		// A "10" result is drawn further left, presumably to fit the extra digit.
 		if (resultsVariables[1].Equals("10"))
 		{
-			var = 589;
+			rankX = 589;
 		}
 		else
-			var = 617;
-		ControllerBehavior.drawText(ControllerBehavior.General, 4, resultsVariables[1], new Vector2(Screen.width/2 - centerMessage.width/2 + var,
+			rankX = 617;
+		ControllerBehavior.drawText(ControllerBehavior.General, 4, resultsVariables[1], new Vector2(Screen.width/2 - centerMessage.width/2 + rankX,
 			Screen.height/2 - centerMessage.height/2 + 188));
 		ControllerBehavior.drawText(ControllerBehavior.General, 4, resultsVariables[2], new Vector2(Screen.width/2 - centerMessage.width/2 + 41,
 			Screen.height/2 - centerMessage.height/2 + 401));
@@ -595,8 +595,8 @@ public class GUIBehavior : MonoBehaviour
 	
 	bool canSend()
 	{
-		int num = 0;
-		int name = 0;
+		int codeMatches = 0;
+		int nameMatches = 0;
 		if(chipsToSend.Count > 0)
 		{
 			if (chips[currentPlayer][cursorPos].GetComponent<ChipBehavior>().getCode() == '*') {
@@ -622,20 +622,20 @@ public class GUIBehavior : MonoBehaviour
 			foreach(GameObject x in chipsToSend) 
 			{
 				if(chips[currentPlayer][cursorPos].GetComponent<ChipBehavior>().getCode() == x.GetComponent<ChipBehavior>().getCode())
-					num++;
+					codeMatches++;
 				else if(x.GetComponent<ChipBehavior>().getCode() == '*')
 					{
-						num++;
+						codeMatches++;
 					}
 						
 				if(chips[currentPlayer][cursorPos].GetComponent<ChipBehavior>().getName() == x.GetComponent<ChipBehavior>().getName())
-					name++;
+					nameMatches++;
 			}
-			if(name == chipsToSend.Count) 
+			if(nameMatches == chipsToSend.Count) 
 			{
 				return true;
 			}
-			if(num == chipsToSend.Count) 
+			if(codeMatches == chipsToSend.Count) 
 			{
 				return true;
 			}
@@ -712,11 +712,11 @@ public class GUIBehavior : MonoBehaviour
 				{
 					// The random index is chosen before the null check, so nothing is removed from
 					// the folder when the slot is already filled.
-					int num = Random.Range(0, ControllerBehavior.Folder[0].Count);
+					int index = Random.Range(0, ControllerBehavior.Folder[0].Count);
 					if(chips[currentPlayer][x] == null) 
 					{
-						chips[currentPlayer][x] = ControllerBehavior.Folder[0][num];
-						ControllerBehavior.Folder[0].RemoveAt(num);
+						chips[currentPlayer][x] = ControllerBehavior.Folder[0][index];
+						ControllerBehavior.Folder[0].RemoveAt(index);
 					}
 				}
 			}
@@ -727,11 +727,11 @@ public class GUIBehavior : MonoBehaviour
 			{
 				if(ControllerBehavior.Folder[1].Count > 0)
 				{
-					int num = Random.Range(0, ControllerBehavior.Folder[1].Count);
+					int index = Random.Range(0, ControllerBehavior.Folder[1].Count);
 					if(chips[1][x] == null) 
 					{
-						chips[1][x] = ControllerBehavior.Folder[1][num];
-						ControllerBehavior.Folder[1].RemoveAt(num);
+						chips[1][x] = ControllerBehavior.Folder[1][index];
+						ControllerBehavior.Folder[1].RemoveAt(index);
 					}					
 				}
 			}
