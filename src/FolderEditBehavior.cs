@@ -304,23 +304,23 @@ public class FolderEditBehavior : MonoBehaviour {
 		int a = 0;
 		ControllerBehavior.drawText(ControllerBehavior.General, 6, dmg.ToString(), new Vector2(Screen.width/4 - 252, 425 + heightoffset));
 		// Stays a blank texture when the element has no case here.
-		Texture type = new Texture();
+		Texture elementIcon = new Texture();
 		switch(elem){
-		case ControllerBehavior.Element.Aqua: type = Aqua; break;
-		case ControllerBehavior.Element.Null: type = Null; break;
-		case ControllerBehavior.Element.Plus: type = Plus; break;
-		case ControllerBehavior.Element.Break: type = Break; break;
-		case ControllerBehavior.Element.Wind: type = Wind; break;
-		case ControllerBehavior.Element.Recovery: type = Recovery; break;
-		case ControllerBehavior.Element.Fire: type = Fire; break;
-		case ControllerBehavior.Element.Elec: type = Elec; break;
-		case ControllerBehavior.Element.Cursor: type = Cursor; break;
-		case ControllerBehavior.Element.GroundCracking: type = Crack; break;
-		case ControllerBehavior.Element.Wood: type = Wood; break;
-		case ControllerBehavior.Element.Invisible: type = Invisible; break;
-		case ControllerBehavior.Element.Sword: type = Sword; break;
+		case ControllerBehavior.Element.Aqua: elementIcon = Aqua; break;
+		case ControllerBehavior.Element.Null: elementIcon = Null; break;
+		case ControllerBehavior.Element.Plus: elementIcon = Plus; break;
+		case ControllerBehavior.Element.Break: elementIcon = Break; break;
+		case ControllerBehavior.Element.Wind: elementIcon = Wind; break;
+		case ControllerBehavior.Element.Recovery: elementIcon = Recovery; break;
+		case ControllerBehavior.Element.Fire: elementIcon = Fire; break;
+		case ControllerBehavior.Element.Elec: elementIcon = Elec; break;
+		case ControllerBehavior.Element.Cursor: elementIcon = Cursor; break;
+		case ControllerBehavior.Element.GroundCracking: elementIcon = Crack; break;
+		case ControllerBehavior.Element.Wood: elementIcon = Wood; break;
+		case ControllerBehavior.Element.Invisible: elementIcon = Invisible; break;
+		case ControllerBehavior.Element.Sword: elementIcon = Sword; break;
 		}
-		Draw(Screen.width/4 - 70, 410 + heightoffset, type, 4);
+		Draw(Screen.width/4 - 70, 410 + heightoffset, elementIcon, 4);
 		ControllerBehavior.drawText(ControllerBehavior.General, 4,  info[0] + " - ", new Vector2(Screen.width/4 + 50, 184 + heightoffset));
 		if(info[4] == "Standard"){
 			GUI.color = new Color(0.7f, 0.7f, 0.7f);
@@ -334,8 +334,8 @@ public class FolderEditBehavior : MonoBehaviour {
 		ControllerBehavior.drawText(ControllerBehavior.General, 4, info[4], new Vector2(Screen.width/4 + 50 + 28*(info[0].Length + 3), 184 + heightoffset));
 		GUI.color = Color.white;
 		ControllerBehavior.drawText(ControllerBehavior.General, 4, " Chip", new Vector2(Screen.width/4 + 50 + 28*(info[0].Length + 3 + info[4].Length), 184 + heightoffset));
-		foreach(string a1 in splitDescription(description)){
-			ControllerBehavior.drawText(ControllerBehavior.General, 4, a1, new Vector2(Screen.width/4 + 50, 230 + a*46 + heightoffset));
+		foreach(string line in splitDescription(description)){
+			ControllerBehavior.drawText(ControllerBehavior.General, 4, line, new Vector2(Screen.width/4 + 50, 230 + a*46 + heightoffset));
 			a++;
 		}
 	}
@@ -360,10 +360,10 @@ public class FolderEditBehavior : MonoBehaviour {
 		folderImages = new Texture[currentFolder.chipNames.Length];
 		folderCodes = new char[folderImages.Length];
 		int a = 0;
-		string[] name;
+		string[] chipInfo;
 		foreach(string x in currentFolder.chipNames){
-			name = RetrieveInfo(x);
-			folderImages[a] = RetrieveImage(name[0]);
+			chipInfo = RetrieveInfo(x);
+			folderImages[a] = RetrieveImage(chipInfo[0]);
 			folderCodes[a] = currentFolder.chipCodes[a];
 		a++;
 		}
@@ -371,8 +371,8 @@ public class FolderEditBehavior : MonoBehaviour {
 		packImages = new Texture[pack.chipNames.Count];
 		packCodes = new char[packImages.Length];
 		foreach(string x in pack.chipNames){
-			name = RetrieveInfo(x);
-			packImages[a] = RetrieveImage(name[0]);
+			chipInfo = RetrieveInfo(x);
+			packImages[a] = RetrieveImage(chipInfo[0]);
 			packCodes[a] = pack.chipCodes[a];
 		a++;
 		}
@@ -418,14 +418,14 @@ public class FolderEditBehavior : MonoBehaviour {
 	/// characters until a space turns up. Only 8 lines are kept.
 	/// </summary>
 	private string[] splitDescription(string text){ // splits the description of the chip every 28 characters and checks for spaces
-		string[] info = new string[8];
-		for(int a = 0; a < info.Length; a++)
-			info[a] = string.Empty;
+		string[] lines = new string[8];
+		for(int a = 0; a < lines.Length; a++)
+			lines[a] = string.Empty;
 		int chars = 0;
 		int index = 0;
 		bool maxreached = false;
 		foreach(char letter in text){
-			info[index] = info[index] + letter;
+			lines[index] = lines[index] + letter;
 			chars++;
 			if(chars > 27)
 				maxreached = true;
@@ -433,10 +433,10 @@ public class FolderEditBehavior : MonoBehaviour {
 				index++;
 				chars = 0;
 				maxreached = false;
-				if(index == info.Length)
+				if(index == lines.Length)
 					break;
 			}
 		}
-		return info;
+		return lines;
 	}
 }

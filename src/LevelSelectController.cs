@@ -11,10 +11,10 @@ using System;
 public class LevelSelectController : MonoBehaviour {
 
     /// <summary>
-    /// Parallel to levels: stages[i] is the pillar built for levels[i], and findPillar relies on
+    /// Parallel to levels: pillars[i] is the pillar built for levels[i], and findPillar relies on
     /// that shared index.
     /// </summary>
-    private List<GameObject> stages = new List<GameObject>();
+    private List<GameObject> pillars = new List<GameObject>();
     private Vector3 startPoint = new Vector3(0, 0, 0);
     private GameObject stagePillar, stagePillarStart;
     private GameObject pillarLine;
@@ -281,7 +281,7 @@ public class LevelSelectController : MonoBehaviour {
             // First initialize gives each pillar its beaten flag, which applyLines reads from
             // neighbouring pillars.
             clone.GetComponent<PillarBehavior>().initialize(s);
-            stages.Add(clone);
+            pillars.Add(clone);
         }
         lineAccess = (Texture)Resources.Load("Textures/Menu/LevelSelect/lineTextureAccess");
         int i = 0;
@@ -297,7 +297,7 @@ public class LevelSelectController : MonoBehaviour {
         // recolours it.
         foreach (Stage s in levels)
         {
-            stages[j].GetComponent<PillarBehavior>().initialize(s);
+            pillars[j].GetComponent<PillarBehavior>().initialize(s);
             j++;
         }
     }
@@ -418,23 +418,23 @@ public class LevelSelectController : MonoBehaviour {
     /// </summary>
     string[] splitDescription(string text)
     {
-        string[] c = new string[8];
-        for (int i = 0; i < c.Length; i++)
+        string[] lines = new string[8];
+        for (int i = 0; i < lines.Length; i++)
         {
-            c[i] = string.Empty;
+            lines[i] = string.Empty;
         }
         int characterCount = 0;
         int lineCount = 0;
         bool splitNow = false;
-        foreach (char a in text)
+        foreach (char ch in text)
         {
-            c[lineCount] += a;
+            lines[lineCount] += ch;
             characterCount++;
             if (characterCount > 25)
             {
                 splitNow = true;
             }
-            if (splitNow && a == ' ')
+            if (splitNow && ch == ' ')
             {
                 lineCount++;
                 characterCount = 0;
@@ -442,7 +442,7 @@ public class LevelSelectController : MonoBehaviour {
             }
         }
 
-        return c;
+        return lines;
     }
 
     /// <summary>
@@ -618,7 +618,7 @@ public class LevelSelectController : MonoBehaviour {
         {
             if (x == temp.getX() && y == temp.getY())
             {
-                return stages[i];
+                return pillars[i];
             }
             i++;
         }
@@ -758,56 +758,56 @@ public class LevelSelectController : MonoBehaviour {
     /// line is made for every neighbour pair from both ends, so each link is drawn twice in the
     /// same place.
     /// </summary>
-    private void applyLines(Stage pillar, int index)
+    private void applyLines(Stage stage, int index)
     {
-        pillar.accessible = pillar.isBeaten();
-        GameObject temp;
-        if ((temp = findPillar(pillar.getX() - 1, pillar.getY())) != null)
+        stage.accessible = stage.isBeaten();
+        GameObject neighbour;
+        if ((neighbour = findPillar(stage.getX() - 1, stage.getY())) != null)
         {
             GameObject line = Instantiate(pillarLine) as GameObject;
-            line.transform.position = getCenterOf2Vectors(temp.transform.position, stages[index].transform.position);
+            line.transform.position = getCenterOf2Vectors(neighbour.transform.position, pillars[index].transform.position);
             line.transform.Translate(new Vector3(0, 0, 0));
             // Lines between horizontal neighbours are turned 90 degrees; vertical ones keep the
             // prefab's orientation.
             line.transform.Rotate(Vector3.forward, 90);
-            if (temp.GetComponent<PillarBehavior>().isBeaten())
+            if (neighbour.GetComponent<PillarBehavior>().isBeaten())
             {
                 line.renderer.material.mainTexture = lineAccess;
-                pillar.accessible = true;
+                stage.accessible = true;
             }
         }
-        if ((temp = findPillar(pillar.getX() + 1, pillar.getY())) != null)
+        if ((neighbour = findPillar(stage.getX() + 1, stage.getY())) != null)
         {
             GameObject line = Instantiate(pillarLine) as GameObject;
-            line.transform.position = getCenterOf2Vectors(temp.transform.position, stages[index].transform.position);
+            line.transform.position = getCenterOf2Vectors(neighbour.transform.position, pillars[index].transform.position);
             line.transform.Translate(new Vector3(0, 0, 0));
             line.transform.Rotate(Vector3.forward, 90);
-            if (temp.GetComponent<PillarBehavior>().isBeaten())
+            if (neighbour.GetComponent<PillarBehavior>().isBeaten())
             {
                 line.renderer.material.mainTexture = lineAccess;
-                pillar.accessible = true;
+                stage.accessible = true;
             }
         }
-        if ((temp = findPillar(pillar.getX(), pillar.getY() - 1)) != null)
+        if ((neighbour = findPillar(stage.getX(), stage.getY() - 1)) != null)
         {
             GameObject line = Instantiate(pillarLine) as GameObject;
-            line.transform.position = getCenterOf2Vectors(temp.transform.position, stages[index].transform.position);
+            line.transform.position = getCenterOf2Vectors(neighbour.transform.position, pillars[index].transform.position);
             line.transform.Translate(new Vector3(0, 0, 0));
-            if (temp.GetComponent<PillarBehavior>().isBeaten())
+            if (neighbour.GetComponent<PillarBehavior>().isBeaten())
             {
                 line.renderer.material.mainTexture = lineAccess;
-                pillar.accessible = true;
+                stage.accessible = true;
             }
         }
-        if ((temp = findPillar(pillar.getX(), pillar.getY() + 1)) != null)
+        if ((neighbour = findPillar(stage.getX(), stage.getY() + 1)) != null)
         {
             GameObject line = Instantiate(pillarLine) as GameObject;
-            line.transform.position = getCenterOf2Vectors(temp.transform.position, stages[index].transform.position);
+            line.transform.position = getCenterOf2Vectors(neighbour.transform.position, pillars[index].transform.position);
             line.transform.Translate(new Vector3(0, 0, 0));
-            if (temp.GetComponent<PillarBehavior>().isBeaten())
+            if (neighbour.GetComponent<PillarBehavior>().isBeaten())
             {
                 line.renderer.material.mainTexture = lineAccess;
-                pillar.accessible = true;
+                stage.accessible = true;
             }
         }
     }

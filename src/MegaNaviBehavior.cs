@@ -9,8 +9,8 @@ public class MegaNaviBehavior : MonoBehaviour
 		{	
 				// A missing asset loads as null, which then clears every material's texture.
 				texwface = Resources.Load<Texture>("Textures/megaman");
-				Renderer[] components = this.GetComponentsInChildren<Renderer> (); 
-				foreach (Renderer rend in components) {
+				Renderer[] renderers = this.GetComponentsInChildren<Renderer> (); 
+				foreach (Renderer rend in renderers) {
 						// Reading materials gives this renderer its own material instances, so
 						// shared materials elsewhere are not touched.
 						foreach(Material mat in rend.materials){
@@ -25,8 +25,8 @@ public class MegaNaviBehavior : MonoBehaviour
 		/// </summary>
 		void Update ()
 		{
-				Renderer[] components = this.GetComponentsInChildren<Renderer> (); 
-				foreach (Renderer rend in components) {
+				Renderer[] renderers = this.GetComponentsInChildren<Renderer> (); 
+				foreach (Renderer rend in renderers) {
 						foreach(Material mat in rend.materials){
 							mat.mainTexture = texwface;
 							print(mat.GetFloat("_Cutoff"));

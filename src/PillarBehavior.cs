@@ -86,9 +86,9 @@ public class PillarBehavior : MonoBehaviour {
         // Each call adds another key object, and initialize is called twice per pillar.
         if (type == Stage.KEY)
         {
-            GameObject obj = Instantiate(Resources.Load<GameObject>("Prefabs/Menu/LevelKey")) as GameObject;
-            obj.transform.position = transform.position;
-            obj.transform.Translate(1.5f, 2, 2, transform);
+            GameObject levelKey = Instantiate(Resources.Load<GameObject>("Prefabs/Menu/LevelKey")) as GameObject;
+            levelKey.transform.position = transform.position;
+            levelKey.transform.Translate(1.5f, 2, 2, transform);
         }
         if (beaten && type != Stage.START)
         {
