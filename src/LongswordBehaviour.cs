@@ -88,32 +88,32 @@ public class LongswordBehaviour : MonoBehaviour {
 		StartCoroutine(timedDestroy());
 	}
 	
-	public void applyDmg(int panels, bool apply)
+	public void applyDmg(int panel, bool apply)
 	{
 		// There is no null check here, so callers must pass a panel whose entry in panels exists.
 		if(apply)
 		{
 			if(direction == 0)
 			{
-				ControllerBehavior.panels[panels].GetComponent<BattlesquareBehavior>().ApplyDamageRed(damage, false, ControllerBehavior.Element.Null, gameObject);
+				ControllerBehavior.panels[panel].GetComponent<BattlesquareBehavior>().ApplyDamageRed(damage, false, ControllerBehavior.Element.Null, gameObject);
 			}
 			else
 			{
-				ControllerBehavior.panels[panels].GetComponent<BattlesquareBehavior>().ApplyDamageBlue(damage, true, ControllerBehavior.Element.Null, gameObject);
+				ControllerBehavior.panels[panel].GetComponent<BattlesquareBehavior>().ApplyDamageBlue(damage, true, ControllerBehavior.Element.Null, gameObject);
 			}
-			ControllerBehavior.panels[panels].GetComponent<BattlesquareBehavior>().ChangeYellow(true, gameObject);
+			ControllerBehavior.panels[panel].GetComponent<BattlesquareBehavior>().ChangeYellow(true, gameObject);
 		}
 		else
 		{
 			if(direction == 0)
 			{
-				ControllerBehavior.panels[panels].GetComponent<BattlesquareBehavior>().damageValueRed = 0;
+				ControllerBehavior.panels[panel].GetComponent<BattlesquareBehavior>().damageValueRed = 0;
 			}
 			else
 			{
-				ControllerBehavior.panels[panels].GetComponent<BattlesquareBehavior>().damageValueBlue = 0;
+				ControllerBehavior.panels[panel].GetComponent<BattlesquareBehavior>().damageValueBlue = 0;
 			}
-			ControllerBehavior.panels[panels].GetComponent<BattlesquareBehavior>().ChangeYellow(false, gameObject);
+			ControllerBehavior.panels[panel].GetComponent<BattlesquareBehavior>().ChangeYellow(false, gameObject);
 		}
 	}
 	

@@ -52,31 +52,31 @@ public class fireBladeBehavior : MonoBehaviour {
 	/// <summary>
 	/// apply false zeroes the stored damage for this side and removes the highlight.
 	/// </summary>
-	public void applyDmg(int panels, bool apply)
+	public void applyDmg(int panel, bool apply)
 	{
 		if(apply)
 		{
 			if(direction == 0)
 			{
-				ControllerBehavior.panels[panels].GetComponent<BattlesquareBehavior>().ApplyDamageRed(damage, false, ControllerBehavior.Element.Fire, this.gameObject);
+				ControllerBehavior.panels[panel].GetComponent<BattlesquareBehavior>().ApplyDamageRed(damage, false, ControllerBehavior.Element.Fire, this.gameObject);
 			}
 			else
 			{
-				ControllerBehavior.panels[panels].GetComponent<BattlesquareBehavior>().ApplyDamageBlue(damage, true, ControllerBehavior.Element.Fire, this.gameObject);
+				ControllerBehavior.panels[panel].GetComponent<BattlesquareBehavior>().ApplyDamageBlue(damage, true, ControllerBehavior.Element.Fire, this.gameObject);
 			}
-			ControllerBehavior.panels[panels].GetComponent<BattlesquareBehavior>().ChangeYellow(true, this.gameObject);
+			ControllerBehavior.panels[panel].GetComponent<BattlesquareBehavior>().ChangeYellow(true, this.gameObject);
 		}
 		else
 		{
 			if(direction == 0)
 			{
-				ControllerBehavior.panels[panels].GetComponent<BattlesquareBehavior>().damageValueRed = 0;
+				ControllerBehavior.panels[panel].GetComponent<BattlesquareBehavior>().damageValueRed = 0;
 			}
 			else
 			{
-				ControllerBehavior.panels[panels].GetComponent<BattlesquareBehavior>().damageValueBlue = 0;
+				ControllerBehavior.panels[panel].GetComponent<BattlesquareBehavior>().damageValueBlue = 0;
 			}
-			ControllerBehavior.panels[panels].GetComponent<BattlesquareBehavior>().ChangeYellow(false, this.gameObject);
+			ControllerBehavior.panels[panel].GetComponent<BattlesquareBehavior>().ChangeYellow(false, this.gameObject);
 		}
 	}
 	
