@@ -85,10 +85,10 @@ public class BackgroundBehavior : MonoBehaviour {
 	/// Keeps the base material in slot 0 and adds the dim material as a second layer.
 	/// </summary>
 	public void setDim() {
-		Material[] noDim = new Material[2];
-		noDim [1] = dim;
-		GetComponentInChildren<Renderer>().materials.CopyTo (noDim,0);
-		GetComponentInChildren<Renderer> ().materials = noDim;
+		Material[] withDim = new Material[2];
+		withDim [1] = dim;
+		GetComponentInChildren<Renderer>().materials.CopyTo (withDim,0);
+		GetComponentInChildren<Renderer> ().materials = withDim;
 	}
 	
 	/// <summary>

@@ -443,7 +443,7 @@ public class BattlesquareBehavior : MonoBehaviour {
 		
 	}
 
-	private Material[] tempArray;
+	private Material[] yellowArray;
 	private Material[] emptyArray;
 
 	/// <summary>
@@ -462,10 +462,10 @@ public class BattlesquareBehavior : MonoBehaviour {
 	public void refreshBasicMaterials() {
 		// The new array is one longer than the current list, keeping slot 0 and always putting the
 		// overlay in slot 1.
-		Material[] array = new Material[GetComponentInChildren<Renderer>().materials.Length + 1];
-		GetComponentInChildren<Renderer>().materials.CopyTo(array, 0);
-		array[1] = overlay;
-		GetComponentInChildren<Renderer>().materials = array;
+		Material[] newMaterials = new Material[GetComponentInChildren<Renderer>().materials.Length + 1];
+		GetComponentInChildren<Renderer>().materials.CopyTo(newMaterials, 0);
+		newMaterials[1] = overlay;
+		GetComponentInChildren<Renderer>().materials = newMaterials;
 	}
 
 	/// <summary>
@@ -473,20 +473,20 @@ public class BattlesquareBehavior : MonoBehaviour {
 	/// materials were current then.
 	/// </summary>
 	public void setYellow() {
-		if(tempArray == null) {
-			tempArray = new Material[3];
-			tempArray[0] = GetComponentInChildren<Renderer>().materials[0];
-			tempArray[1] = GetComponentInChildren<Renderer>().materials[1];
-			tempArray[2] = empty;
+		if(yellowArray == null) {
+			yellowArray = new Material[3];
+			yellowArray[0] = GetComponentInChildren<Renderer>().materials[0];
+			yellowArray[1] = GetComponentInChildren<Renderer>().materials[1];
+			yellowArray[2] = empty;
 		}
-		GetComponentInChildren<Renderer>().materials = tempArray;
+		GetComponentInChildren<Renderer>().materials = yellowArray;
 	}
 
 	public void setDim() {
-		Material[] array = new Material[3];
-		GetComponentInChildren<Renderer>().materials.CopyTo(array, 0);
-		array[2] = dim;
-		GetComponentInChildren<Renderer>().materials = array;
+		Material[] newMaterials = new Material[3];
+		GetComponentInChildren<Renderer>().materials.CopyTo(newMaterials, 0);
+		newMaterials[2] = dim;
+		GetComponentInChildren<Renderer>().materials = newMaterials;
 	}
 
 	public void resetDamage() {

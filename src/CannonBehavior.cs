@@ -92,12 +92,12 @@ public class CannonBehavior : MonoBehaviour {
 	{
 		// Row neighbours are 10 apart; rows above 0 and below 27 are kept, and side panels are
 		// kept only when their entry in panels is not null.
-		int loc1 = centerLoc-10;
-		int loc2 = centerLoc+10;
-		bool loc13 = false;
-		bool loc23 = false;
-		if(loc1 > 0){availablePanels.Add(loc1);loc13 = true;}
-		if(loc2 < 27){availablePanels.Add(loc2);loc23 = true;}
+		int upTile = centerLoc-10;
+		int downTile = centerLoc+10;
+		bool up = false;
+		bool down = false;
+		if(upTile > 0){availablePanels.Add(upTile);up = true;}
+		if(downTile < 27){availablePanels.Add(downTile);down = true;}
 		if(ControllerBehavior.panels[centerLoc + 1] != null)
 		{
 			availablePanels.Add(centerLoc + 1);
@@ -106,26 +106,26 @@ public class CannonBehavior : MonoBehaviour {
 		{
 			availablePanels.Add(centerLoc - 1);
 		}
-		if(loc23)
+		if(down)
 		{
-			if(ControllerBehavior.panels[loc2 + 1] != null)
+			if(ControllerBehavior.panels[downTile + 1] != null)
 			{
-				availablePanels.Add(loc2 + 1);
+				availablePanels.Add(downTile + 1);
 			}
-			if(ControllerBehavior.panels[loc2 - 1] != null)
+			if(ControllerBehavior.panels[downTile - 1] != null)
 			{
-				availablePanels.Add(loc2 - 1);
+				availablePanels.Add(downTile - 1);
 			}
 		}
-		if(loc13)
+		if(up)
 		{
-			if(ControllerBehavior.panels[loc1 + 1] != null)
+			if(ControllerBehavior.panels[upTile + 1] != null)
 			{
-				availablePanels.Add(loc1 + 1);
+				availablePanels.Add(upTile + 1);
 			}
-			if(ControllerBehavior.panels[loc1 - 1] != null)
+			if(ControllerBehavior.panels[upTile - 1] != null)
 			{
-				availablePanels.Add(loc1 - 1);
+				availablePanels.Add(upTile - 1);
 			}
 		}
 	}

@@ -17,7 +17,7 @@ public class FireTowerBehavior : MonoBehaviour {
 	
 	bool done = false;
 	
-	int scaledX = 0;
+	int shrinkFrames = 0;
 	
 	// Use this for initialization
 	void Start () {
@@ -43,12 +43,12 @@ public class FireTowerBehavior : MonoBehaviour {
 		float scaleFactor = gameObject.transform.localScale.x/28;
 		if(scaleDown)
 		{
-			scaledX++;
+			shrinkFrames++;
 			gameObject.transform.localScale = new Vector3(gameObject.transform.localScale.x - scaleFactor,gameObject.transform.localScale.y - scaleFactor,gameObject.transform.localScale.z - scaleFactor);
 		}
 		// After 25 shrink frames the panel is no longer damaged and the highlight is cleared every
 		// frame.
-		if(scaledX < 25)
+		if(shrinkFrames < 25)
 		{
 			if(enemy)
 			{
@@ -89,14 +89,14 @@ public class FireTowerBehavior : MonoBehaviour {
 		if(enemy)
 		{
 			movementChange--;
-			int targetLoc = ControllerBehavior.player[0].GetComponentInChildren<PlayerBehavior>().currentPanelIndex/10 - ControllerBehavior.player[0].GetComponentInChildren<PlayerBehavior>().currentPanelIndex% 1;
-			if(targetLoc > ownRow)
+			int targetRow = ControllerBehavior.player[0].GetComponentInChildren<PlayerBehavior>().currentPanelIndex/10 - ControllerBehavior.player[0].GetComponentInChildren<PlayerBehavior>().currentPanelIndex% 1;
+			if(targetRow > ownRow)
 			{
 				// The next tower steps one row toward the target's row as well as one column
 				// forward.
 				movementChange += 10;
 			}
-			else if (targetLoc < ownRow)
+			else if (targetRow < ownRow)
 			{
 				movementChange -= 10;
 			}
@@ -105,12 +105,12 @@ public class FireTowerBehavior : MonoBehaviour {
 		{
 			movementChange++;
 			int enemyloc = getNearestEnemy();
-			int targetLoc = enemyloc/10 - enemyloc % 1;
-			if(targetLoc > ownRow)
+			int targetRow = enemyloc/10 - enemyloc % 1;
+			if(targetRow > ownRow)
 			{
 				movementChange += 10;
 			}
-			else if (targetLoc < ownRow)
+			else if (targetRow < ownRow)
 			{
 				movementChange -= 10;
 			}

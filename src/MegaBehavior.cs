@@ -127,24 +127,24 @@ public class MegaBehavior : MonoBehaviour, NaviBehavior
 					{
 						// The visual effect goes on the unmirrored panel: layer 9 mirrors back
 						// what it mirrored above, and the effect is forced to layer 8.
-						GameObject hdg = this.InstantiateLayered(Resources.Load<GameObject>("Prefabs/Attacks/dmg"));
+						GameObject hit = this.InstantiateLayered(Resources.Load<GameObject>("Prefabs/Attacks/dmg"));
 						if(gameObject.layer==9)
 						{
 							panel = BattlesquareBehavior.calculateMirroredPanel(panel);
 						}
-						hdg.layer = 8;
-						hdg.GetComponent<BustershotBehavior>().spawn(panel);
+						hit.layer = 8;
+						hit.GetComponent<BustershotBehavior>().spawn(panel);
 					}
 					else
 					{
-						GameObject hdg = this.InstantiateLayered(Resources.Load<GameObject>("Prefabs/Attacks/dmg"));
+						GameObject hit = this.InstantiateLayered(Resources.Load<GameObject>("Prefabs/Attacks/dmg"));
 						if(gameObject.layer==9)
 						{
 							panel = BattlesquareBehavior.calculateMirroredPanel(panel);
 						}
-						hdg.layer = 8;
+						hit.layer = 8;
 						// The extra true marks a hit on an invulnerable target.
-						hdg.GetComponent<BustershotBehavior>().spawn(panel, true);
+						hit.GetComponent<BustershotBehavior>().spawn(panel, true);
 					}
 				}
 			}

@@ -20,7 +20,7 @@ public class RollChipBehavior : MonoBehaviour {
 	float speed = 0.2f;
 
 	Texture[] hairframes = new Texture[4];
-	bool renderer;
+	bool attacking;
 	// Use this for initialization
 	void Start () {
 		hairframes[0] = Resources.Load("Textures/Attacks/attack1",typeof(Texture)) as Texture;
@@ -52,7 +52,7 @@ public class RollChipBehavior : MonoBehaviour {
 		// Cycles the four attack frames, one per rendered frame: 0,1,2,3,0...
 		hair.renderer.material.mainTexture = hairframes[timer];
 
-		if(renderer){
+		if(attacking){
 			hair.GetComponentInChildren<MeshRenderer>().enabled = true;
 			hairduo.GetComponentInChildren<SkinnedMeshRenderer>().enabled = false;
 		}
@@ -92,9 +92,9 @@ public class RollChipBehavior : MonoBehaviour {
 		yield return new WaitForSeconds (.2f);
 		gameObject.animation.Play("chipattack");
 		ControllerBehavior.panels [target].GetComponentInChildren<BattlesquareBehavior>().ApplyDamageBlue (30, false, ControllerBehavior.Element.Null, gameObject);
-		renderer = true;
+		attacking = true;
 		yield return new WaitForSeconds (animation["chipattack"].length);
-		renderer = false;
+		attacking = false;
 		hair.renderer.enabled=false;
 		gameObject.animation.Play("chipend");
 		yield return new WaitForSeconds (animation["chipend"].length);

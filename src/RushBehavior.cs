@@ -42,14 +42,14 @@ public class RushBehavior : MonoBehaviour {
 	int findNewTarget(){
 		// Skips the panel hit last time. If every candidate equals lastPanel, it falls back to the
 		// first target without mirroring it.
-		foreach (int g in ControllerBehavior.possibleTargets(gameObject)) {
-			if(g!=lastPanel){
+		foreach (int panel in ControllerBehavior.possibleTargets(gameObject)) {
+			if(panel!=lastPanel){
 				print(lastPanel);
-				print(g);
-				if(ControllerBehavior.isEnemyOnPanel(g).layer==9 && ControllerBehavior.isEnemyOnPanel(g) != parent ){
+				print(panel);
+				if(ControllerBehavior.isEnemyOnPanel(panel).layer==9 && ControllerBehavior.isEnemyOnPanel(panel) != parent ){
 				}
 				// Mirrored only in a two-player battle; a virus's panel is already the real one.
-				lastPanel = ControllerBehavior.multi ? BattlesquareBehavior.calculateMirroredPanel(g) : g;
+				lastPanel = ControllerBehavior.multi ? BattlesquareBehavior.calculateMirroredPanel(panel) : panel;
 				return lastPanel;
 			}
 		}

@@ -168,10 +168,10 @@ public class Spooky1Behavior : MonoBehaviour
         print(oldLocation);
     }
 
-	IEnumerator movementDelay(int movement){
+	IEnumerator movementDelay(int targetPanel){
 		moveDelay = true;
 		yield return new WaitForSeconds(0.25f);
-		mainBehavior.changeLocationWithEffect(movement);
+		mainBehavior.changeLocationWithEffect(targetPanel);
 		moveDelay = false;
 
 	}
